@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZenteNix.Unity.Common;
 
 public class PixelSnap : MonoBehaviour {
   private Vector3 lastPosition = Vector3.zero;

@@ -241,7 +241,7 @@ public class Startup : MonoBehaviour
                     //resume tutorial @ first level always
                     if (ftue.StepIsReady(FTUEStep.FirstSpin) && ftue.FirstPlayState != null)
                     {
-                        gameState.CurrentState = ftue.FirstPlayState.GetClone();
+                        gameState.CurrentState = ftue.FirstPlayState.Clone();
                     }
                 }
                 else if (numLevelsCompleted > 0)

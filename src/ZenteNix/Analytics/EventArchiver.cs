@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 
 namespace ZenteNix.Analytics {
 

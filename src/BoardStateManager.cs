@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds the live state of the game on the board.
+/// </summary>
+public class BoardStateManager
+{
+    public GameState State { get; set; }
+}

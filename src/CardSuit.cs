@@ -1,0 +1,7 @@
+public enum CardSuit
+{
+    Clubs,
+    Diamonds,
+    Hearts,
+    Spades
+}

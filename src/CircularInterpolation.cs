@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class CircularInterpolation : Interpolation
+{
+    public bool Clockwise;
+}

@@ -1,0 +1,10 @@
+public enum FTUEStep
+{
+    FirstSpin,
+    FirstMatches,
+    FirstNaturalSpin,
+    JokerPlacement,
+    JokerIntro,
+    NoQuit,
+    PaidSpinsIntro
+}

@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Starts the Heyzap ad SDK and installs its provider in IncentivizedAdManager.
+/// </summary>
+public class HeyZapInitializer : MonoBehaviour
+{
+    public void Initialize()
+    {
+        throw new NotImplementedException();
+    }
+}

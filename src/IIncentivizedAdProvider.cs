@@ -1,0 +1,6 @@
+/// <summary>
+/// An ad network behind IncentivizedAdManager.
+/// </summary>
+public interface IIncentivizedAdProvider
+{
+}

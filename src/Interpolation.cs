@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class Interpolation
+{
+    public Interpolation Clone(object context)
+    {
+        throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,4 @@
+public class LevelConfigVO
+{
+    public PatternVO Pattern { get; set; }
+}

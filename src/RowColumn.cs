@@ -1,0 +1,5 @@
+public class RowColumn
+{
+    public int Row { get; set; }
+    public int Column { get; set; }
+}

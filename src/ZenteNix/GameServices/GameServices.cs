@@ -1,0 +1,42 @@
+using System;
+
+
+namespace ZenteNix.GameServices
+{
+	/// <summary>
+	/// Front of the active game services platform.
+	/// </summary>
+	public class GameServices
+	{
+		private static GameServices _instance = null;
+		
+		public static GameServices Instance {
+			get {
+				if (_instance == null) {
+					_instance = new GameServices();
+				}
+				
+				return _instance;
+			}
+		}
+		
+		/// <summary>
+		/// Raised with this as the sender and GameServicesInitializedEventArgs.
+		/// </summary>
+		public event EventHandler Initialized;
+		
+		
+		public GameServices() {}
+		
+		
+		public IGameServicesPlatform Platform { get; set; }
+		
+		public bool Ready {
+			get { throw new NotImplementedException(); }
+		}
+		
+		public void Initialize() {
+			throw new NotImplementedException();
+		}
+	}
+}
