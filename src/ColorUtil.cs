@@ -8,9 +8,9 @@ public static class ColorUtil
     public static Color Lerp(Color start, Color end, Color t)
     {
         return new Color(
-            start.r + (end.r - start.r) * t.r,
-            start.g + (end.g - start.g) * t.g,
-            start.b + (end.b - start.b) * t.b,
-            start.a + (end.a - start.a) * t.a);
+            Mathf.Lerp(start.r, end.r, t.r),
+            Mathf.Lerp(start.g, end.g, t.g),
+            Mathf.Lerp(start.b, end.b, t.b),
+            Mathf.Lerp(start.a, end.a, t.a));
     }
 }

@@ -70,14 +70,14 @@ public class NineSliceRenderer : MonoBehaviour {
       new Vector3(-halfWidth + leftWidth, halfHeight, 0f),
       new Vector3(halfWidth - rightWidth, halfHeight, 0f),
       new Vector3(halfWidth, halfHeight, 0f),
-      new Vector3(-halfWidth, halfHeight - bottomHeight, 0f),
-      new Vector3(-halfWidth + leftWidth, halfHeight - bottomHeight, 0f),
-      new Vector3(halfWidth - rightWidth, halfHeight - bottomHeight, 0f),
-      new Vector3(halfWidth, halfHeight - bottomHeight, 0f),
-      new Vector3(-halfWidth, -halfHeight + topHeight, 0f),
-      new Vector3(-halfWidth + leftWidth, -halfHeight + topHeight, 0f),
-      new Vector3(halfWidth - rightWidth, -halfHeight + topHeight, 0f),
-      new Vector3(halfWidth, -halfHeight + topHeight, 0f),
+      new Vector3(-halfWidth, halfHeight - topHeight, 0f),
+      new Vector3(-halfWidth + leftWidth, halfHeight - topHeight, 0f),
+      new Vector3(halfWidth - rightWidth, halfHeight - topHeight, 0f),
+      new Vector3(halfWidth, halfHeight - topHeight, 0f),
+      new Vector3(-halfWidth, -halfHeight + bottomHeight, 0f),
+      new Vector3(-halfWidth + leftWidth, -halfHeight + bottomHeight, 0f),
+      new Vector3(halfWidth - rightWidth, -halfHeight + bottomHeight, 0f),
+      new Vector3(halfWidth, -halfHeight + bottomHeight, 0f),
       new Vector3(-halfWidth, -halfHeight, 0f),
       new Vector3(-halfWidth + leftWidth, -halfHeight, 0f),
       new Vector3(halfWidth - rightWidth, -halfHeight, 0f),
@@ -134,7 +134,7 @@ public class NineSliceRenderer : MonoBehaviour {
   void LateUpdate() {
     if (HasChanged) {
       // Only the size is reapplied unless the sprite asset or its UVs changed.
-      if (NineSliceSprite == lastNineSliceSprite || !NineSliceSprite.HasChanged) {
+      if (NineSliceSprite == lastNineSliceSprite && !NineSliceSprite.HasChanged) {
         ApplySize();
       }
       else {

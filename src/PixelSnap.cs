@@ -25,10 +25,9 @@ public class PixelSnap : MonoBehaviour {
   }
 
   void LateUpdate () {
-    // lastPosition is never updated here, so any position off the origin snaps and broadcasts on
-    // every frame.
     if (transform.position != lastPosition) {
       SnapToPixel();
+      lastPosition = transform.position;
       BroadcastMessage("OnPixelSnap", SendMessageOptions.DontRequireReceiver);
     }
   }

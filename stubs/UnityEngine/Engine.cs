@@ -435,15 +435,29 @@ namespace UnityEngine
 			{
 				DestroyHierarchy(child.gameObject);
 			}
-			foreach (Component component in gameObject.components.ToArray())
+			// Every OnDestroy runs while the object's other components are still there, as in Unity.
+			Component[] all = gameObject.components.ToArray();
+			foreach (Component component in all)
 			{
-				DestroyComponent(component);
+				EndComponent(component);
+			}
+			foreach (Component component in all)
+			{
+				component.destroyed = true;
+				components.Remove(component);
 			}
 			gameObject.destroyed = true;
 			gameObjects.Remove(gameObject);
 		}
 
 		private static void DestroyComponent(Component component)
+		{
+			EndComponent(component);
+			component.destroyed = true;
+			components.Remove(component);
+		}
+
+		private static void EndComponent(Component component)
 		{
 			if (component.destroyed)
 			{
@@ -462,8 +476,6 @@ namespace UnityEngine
 			{
 				Callback(component, "OnDestroy");
 			}
-			component.destroyed = true;
-			components.Remove(component);
 		}
 
 		private static Component[] Snapshot()

@@ -207,9 +207,10 @@ namespace UnityEngine
 			return Create(texture, rect, pivot, 100f);
 		}
 
+		/// <summary>The pivot is given relative to the rect (0.5, 0.5 is its centre) and kept in pixels, as Unity does.</summary>
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			return new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = pivot, m_PixelsPerUnit = pixelsPerUnit };
+			return new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), m_PixelsPerUnit = pixelsPerUnit };
 		}
 
 		public Texture2D texture { get { return m_Texture; } }
