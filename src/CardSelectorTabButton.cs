@@ -1,19 +1,50 @@
-using System;
 using UnityEngine;
 
 /// <summary>
 /// Tab of the card selector, with a selected look and a notification badge.
 /// </summary>
-public class CardSelectorTabButton : MonoBehaviour
+public class CardSelectorTabButton : Button
 {
-    public Action ButtonClicked { get; set; }
+    public GameObject SelectedState;
+    public GameObject UnselectedState;
+    public GameObject NotificationBadge;
 
-    public bool Selected { get; set; }
+    private bool __selected;
+    public bool Selected
+    {
+        get { return __selected; }
+        set
+        {
+            __selected = value;
+            SetActive(SelectedState, value);
+            SetActive(UnselectedState, !value);
+        }
+    }
 
-    public bool NotificationActive { get; set; }
+    private bool __notificationActive;
+    public bool NotificationActive
+    {
+        get { return __notificationActive; }
+        set
+        {
+            __notificationActive = value;
+            SetActive(NotificationBadge, value);
+        }
+    }
 
+    /// <summary>
+    /// The tab was opened, so the badge has done its job.
+    /// </summary>
     public void UseNotification()
     {
-        throw new NotImplementedException();
+        NotificationActive = false;
+    }
+
+    private static void SetActive(GameObject state, bool active)
+    {
+        if (state != null)
+        {
+            state.SetActive(active);
+        }
     }
 }
