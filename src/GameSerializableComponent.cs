@@ -18,8 +18,13 @@ public abstract class GameSerializableComponent : MonoBehaviour
     /// </summary>
     public abstract void DeserializeLegacy(Dictionary<string, object> serialized, string version);
 
+    /// <summary>
+    /// GamePersistence saves the player at the end of the frame in which a component was marked.
+    /// </summary>
     public void MarkDirty()
     {
-        throw new NotImplementedException();
+        IsDirty = true;
     }
+
+    internal bool IsDirty { get; set; }
 }

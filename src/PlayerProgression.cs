@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// The player's progress: rounds started and won, levels completed and deck packs bought.
 /// </summary>
 public class PlayerProgression : GameSerializableComponent
 {
+    private Dictionary<string, DeckProgressionState> decks = new Dictionary<string, DeckProgressionState>();
+    private Dictionary<string, DeckPackProgressionState> deckPacks = new Dictionary<string, DeckPackProgressionState>();
+
     public override string SerializationKey
     {
         get { return "progression"; }
@@ -17,7 +21,7 @@ public class PlayerProgression : GameSerializableComponent
 
     public int NumPurchasedDeckPacks
     {
-        get { throw new NotImplementedException(); }
+        get { return deckPacks.Values.Count(pack => pack.Purchased); }
     }
 
     /// <summary>
@@ -27,21 +31,71 @@ public class PlayerProgression : GameSerializableComponent
 
     public int GetTotalNumCompletedLevels()
     {
-        throw new NotImplementedException();
+        return decks.Values.Sum(deck => deck.CompletedLevelsCount);
     }
 
     public override Dictionary<string, object> Serialize()
     {
-        throw new NotImplementedException();
+        Dictionary<string, object> serializedDecks = new Dictionary<string, object>();
+        foreach (KeyValuePair<string, DeckProgressionState> deck in decks)
+        {
+            serializedDecks[deck.Key] = deck.Value.ToDictionary();
+        }
+
+        Dictionary<string, object> serializedDeckPacks = new Dictionary<string, object>();
+        foreach (KeyValuePair<string, DeckPackProgressionState> deckPack in deckPacks)
+        {
+            serializedDeckPacks[deckPack.Key] = deckPack.Value.ToDictionary();
+        }
+
+        Dictionary<string, object> serialized = new Dictionary<string, object>();
+        serialized["TotalRoundsStarted"] = TotalRoundsStarted;
+        serialized["TotalRoundsWon"] = TotalRoundsWon;
+        serialized["Decks"] = serializedDecks;
+        serialized["DeckPacks"] = serializedDeckPacks;
+        return serialized;
     }
 
+    /// <summary>
+    /// Raises NumCompletedLevelsUpdated for each deck whose count the loaded save changes.
+    /// </summary>
     public override void Deserialize(Dictionary<string, object> serialized)
     {
-        throw new NotImplementedException();
+        TotalRoundsStarted = serialized.ContainsKey("TotalRoundsStarted") ? (int)serialized["TotalRoundsStarted"] : 0;
+        TotalRoundsWon = serialized.ContainsKey("TotalRoundsWon") ? (int)serialized["TotalRoundsWon"] : 0;
+
+        deckPacks = new Dictionary<string, DeckPackProgressionState>();
+        if (serialized.ContainsKey("DeckPacks"))
+        {
+            foreach (KeyValuePair<string, object> deckPack in (Dictionary<string, object>)serialized["DeckPacks"])
+            {
+                deckPacks[deckPack.Key] = new DeckPackProgressionState((Dictionary<string, object>)deckPack.Value);
+            }
+        }
+
+        Dictionary<string, DeckProgressionState> oldDecks = decks;
+        decks = new Dictionary<string, DeckProgressionState>();
+        if (serialized.ContainsKey("Decks"))
+        {
+            foreach (KeyValuePair<string, object> deck in (Dictionary<string, object>)serialized["Decks"])
+            {
+                decks[deck.Key] = new DeckProgressionState((Dictionary<string, object>)deck.Value);
+            }
+        }
+
+        foreach (string deck in oldDecks.Keys.Union(decks.Keys))
+        {
+            int oldCount = oldDecks.ContainsKey(deck) ? oldDecks[deck].CompletedLevelsCount : 0;
+            int newCount = decks.ContainsKey(deck) ? decks[deck].CompletedLevelsCount : 0;
+            if (newCount != oldCount && NumCompletedLevelsUpdated != null)
+            {
+                NumCompletedLevelsUpdated(deck, newCount, oldCount);
+            }
+        }
     }
 
     public override void DeserializeLegacy(Dictionary<string, object> serialized, string version)
     {
-        throw new NotImplementedException();
+        Deserialize(serialized);
     }
 }

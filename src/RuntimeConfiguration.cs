@@ -1,33 +1,72 @@
-using System;
-using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Configuration values sent by the server, read with a default for when a key is missing.
 /// </summary>
-public class RuntimeConfiguration : MonoBehaviour
+public class RuntimeConfiguration : GameSerializableComponent
 {
-    public string GetValue(string key, string defaultValue)
+    private Dictionary<string, string> values = new Dictionary<string, string>();
+
+    public override string SerializationKey
     {
-        throw new NotImplementedException();
+        get { return "runtime-configuration"; }
     }
 
+    public string GetValue(string key, string defaultValue)
+    {
+        string value;
+        return values.TryGetValue(key, out value) ? value : defaultValue;
+    }
+
+    /// <summary>
+    /// A value that does not parse as the type gives the default too.
+    /// </summary>
     public int GetIntValue(string key, int defaultValue)
     {
-        throw new NotImplementedException();
+        int value;
+        return int.TryParse(GetValue(key, null), out value) ? value : defaultValue;
     }
 
     public bool GetBoolValue(string key, bool defaultValue)
     {
-        throw new NotImplementedException();
+        bool value;
+        return bool.TryParse(GetValue(key, null), out value) ? value : defaultValue;
     }
 
     public void SetValue(string key, string value)
     {
-        throw new NotImplementedException();
+        values[key] = value;
+        MarkDirty();
     }
 
     public void RemoveAllValues()
     {
-        throw new NotImplementedException();
+        values.Clear();
+        MarkDirty();
+    }
+
+    public override Dictionary<string, object> Serialize()
+    {
+        Dictionary<string, object> serialized = new Dictionary<string, object>();
+        foreach (KeyValuePair<string, string> value in values)
+        {
+            serialized[value.Key] = value.Value;
+        }
+
+        return serialized;
+    }
+
+    public override void Deserialize(Dictionary<string, object> serialized)
+    {
+        values.Clear();
+        foreach (KeyValuePair<string, object> value in serialized)
+        {
+            values[value.Key] = value.Value as string;
+        }
+    }
+
+    public override void DeserializeLegacy(Dictionary<string, object> serialized, string version)
+    {
+        Deserialize(serialized);
     }
 }
