@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -7,9 +8,15 @@ using UnityEngine;
 /// </summary>
 public class FriendData
 {
+    private RequestData requestData;
+    private bool canSend;
+
     public FriendData(string uid, string name, int score, string picUrl, int rank)
     {
-        throw new NotImplementedException();
+        Uid = uid;
+        Name = name;
+        Score = score;
+        PicUrl = picUrl;
     }
 
     public string Uid { get; private set; }
@@ -17,20 +24,61 @@ public class FriendData
     public int Score { get; set; }
     public string PicUrl { get; private set; }
     public Texture Picture { get; private set; }
-    public RequestData RequestData { get; set; }
     public bool RequestingPicUrl { get; set; }
-    public bool CanSend { get; set; }
+
+    public RequestData RequestData
+    {
+        get { return requestData; }
+        set { requestData = value; RaiseSocialUpdated(); }
+    }
+
+    public bool CanSend
+    {
+        get { return canSend; }
+        set { canSend = value; RaiseSocialUpdated(); }
+    }
 
     public Action<FriendData> pictureUpdated { get; set; }
     public Action<FriendData> socialUpdated { get; set; }
 
+    /// <summary>
+    /// Takes the name and score of a fresher copy; the picture stays, since friend lists come
+    /// without one.
+    /// </summary>
     public void UpdateProperties(FriendData other)
     {
-        throw new NotImplementedException();
+        Name = other.Name;
+        Score = other.Score;
     }
 
     public void SetPicUrl(string url, bool requestPicture)
     {
-        throw new NotImplementedException();
+        PicUrl = url;
+
+        if (requestPicture)
+        {
+            SocialNetworkSingleton.Instance.StartCoroutine(LoadPicture(url));
+        }
+    }
+
+    private IEnumerator LoadPicture(string url)
+    {
+        WWW www = new WWW(url);
+        yield return www;
+
+        Picture = www.texture;
+
+        if (pictureUpdated != null)
+        {
+            pictureUpdated(this);
+        }
+    }
+
+    private void RaiseSocialUpdated()
+    {
+        if (socialUpdated != null)
+        {
+            socialUpdated(this);
+        }
     }
 }

@@ -24,8 +24,7 @@ public class FriendListManager : MonoBehaviour
 	private List<string> sortedUIDs = new List<string>();
 	private Dictionary<string, FriendData> rawFriendsList = new Dictionary<string, FriendData>();
 	/// <summary>
-	/// Static, so the request list outlives this component, and every GotRequests call appends to
-	/// it without clearing.
+	/// Static, so the request list outlives this component; every GotRequests call refills it.
 	/// </summary>
 	private static List<FriendData> requests = new List<FriendData>();
 	private Dictionary<string, Dictionary<string, long>> requestInteractionData = new Dictionary<string, Dictionary<string, long>>();
@@ -53,6 +52,7 @@ public class FriendListManager : MonoBehaviour
 	{
 		// Unsubscribes first so a later GetRequests call doesn't fire this handler twice.
 		socialNetwork.GetRequestCallback -= GotRequests;
+		requests.Clear();
 		
 		foreach(RequestData req in requestResult)
 		{
@@ -106,12 +106,12 @@ public class FriendListManager : MonoBehaviour
 		FriendData playerData = GetFriendDataForId(socialNetwork.GetLoggedInUser());
 		int totalLevels = PlayerSingleton.Instance.GetComponent<PlayerProgression>().GetTotalNumCompletedLevels();
 		
+		// The index is taken from the list sorted by the old score, so it is where the player
+		// stood before any score update below.
+		_playerIndex = playerData != null ? sortedUIDs.IndexOf(playerData.Uid) : _playerIndex;
+		
 		if(playerData != null && playerData.Score < totalLevels)
 		{
-			// The index is taken from the list sorted by the old score, so it is where the player
-			// stood before this score update. If the score is already current, the index keeps its
-			// earlier value, which starts at 0.
-			_playerIndex = sortedUIDs.IndexOf(playerData.Uid);
 			// Only raises the score, never lowers it. For example, a stored 12 with 15 levels
 			// completed sends 15; a stored 15 sends nothing.
 			socialNetwork.SendScore(totalLevels);
@@ -205,9 +205,8 @@ public class FriendListManager : MonoBehaviour
 				TimeSpan currentTimeStamp = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0);
 				long timeDiff = (long)(currentTimeStamp.TotalSeconds) - lastInteraction;
 				
-				// The limit is 60 * SendCooldownHours seconds, so a value of 24 gives 1440
-				// seconds.
-				if(timeDiff <= 60 * SendCooldownHours)
+				// The cooldown is SendCooldownHours, compared in seconds.
+				if(timeDiff <= 3600 * SendCooldownHours)
 				{
 					canSend = false;
 				}

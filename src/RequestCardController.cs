@@ -59,6 +59,7 @@ public class RequestCardController : MonoBehaviour
 		}
 		
 		reqIds = new List<string>();
+		totalCoins = 0;
 		int k = requests.Count;
 		uids = new string[k];
 		
@@ -66,8 +67,7 @@ public class RequestCardController : MonoBehaviour
 		for(int i = 0; i < k; ++i)
 		{
 			RequestData req = requests[i];
-			// Each request id is worth CoinsPerReq. The total is added onto any earlier total,
-			// because the field is never reset.
+			// Each request id is worth CoinsPerReq.
 			totalCoins += req.numReqs() * CoinsPerReq;
 			reqIds.AddRange(req.reqIds);
 			uids[i] = req.fromId;

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Front of the social network integration: each operation reports through its callback property.
+/// Front of the social network integration on the same object: each operation reports through its
+/// callback property, and every login or logout through SocialNetworkStateChange.
 /// </summary>
 public class SocialNetworkingManager : MonoBehaviour
 {
@@ -15,53 +16,107 @@ public class SocialNetworkingManager : MonoBehaviour
 
     public Action SocialNetworkStateChange { get; set; }
 
+    private SocialNetworkIntegration integration;
+
+    void Awake()
+    {
+        integration = GetComponent<SocialNetworkIntegration>();
+        integration.Init(null);
+    }
+
     public bool isLoggedIn()
     {
-        throw new NotImplementedException();
+        return integration.isLoggedIn();
     }
 
     public string GetLoggedInUser()
     {
-        throw new NotImplementedException();
+        return integration.loggedInUserId();
     }
 
     public void Login()
     {
-        throw new NotImplementedException();
+        integration.Login(OnLoginComplete);
     }
 
     public void Logout()
     {
-        throw new NotImplementedException();
+        integration.Logout(OnLogoutComplete);
     }
 
     public void GetFriends()
     {
-        throw new NotImplementedException();
+        integration.GetFriends(friends =>
+        {
+            if (GetFriendsCallback != null)
+            {
+                GetFriendsCallback(friends);
+            }
+        });
     }
 
     public void GetPictures(List<FriendData> friends)
     {
-        throw new NotImplementedException();
+        integration.GetPictures(friends, pictures =>
+        {
+            if (GetPicturesCallback != null)
+            {
+                GetPicturesCallback(pictures);
+            }
+        });
     }
 
     public void GetRequests()
     {
-        throw new NotImplementedException();
+        integration.GetRequests(requests =>
+        {
+            if (GetRequestCallback != null)
+            {
+                GetRequestCallback(requests);
+            }
+        });
     }
 
     public void SendScore(int score)
     {
-        throw new NotImplementedException();
+        integration.SendScore(score, null);
     }
 
     public void SendRequest(SocialNetworkAppRequest request)
     {
-        throw new NotImplementedException();
+        integration.SendRequest(request, null);
     }
 
     public void DeleteRequests(List<string> reqIds)
     {
-        throw new NotImplementedException();
+        integration.DeleteRequests(reqIds, null);
+    }
+
+    private void OnLoginComplete(SocialNetworkResponse result)
+    {
+        if (LoginCallback != null)
+        {
+            LoginCallback(result);
+        }
+
+        RaiseStateChange(result);
+    }
+
+    private void OnLogoutComplete(SocialNetworkResponse result)
+    {
+        if (LogoutCallback != null)
+        {
+            LogoutCallback(result);
+        }
+
+        RaiseStateChange(result);
+    }
+
+    private void RaiseStateChange(SocialNetworkResponse result)
+    {
+        if (!result.error && SocialNetworkStateChange != null)
+        {
+            SocialNetworkStateChange();
+        }
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for Unity's Application, Time, Debug, Input, SystemInfo, PlayerPrefs and Resources:
-// the device facts are settings of the host, time is simulated, the log goes to standard output
-// and PlayerPrefs are kept in one file under persistentDataPath.
+// Stand-in for Unity's Application, Time, Debug, Input, SystemInfo, PlayerPrefs, Resources and WWW:
+// the device facts are settings of the host, time is simulated, the log goes to standard output,
+// PlayerPrefs are kept in one file under persistentDataPath and WWW fetches nothing.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -265,6 +265,19 @@ namespace UnityEngine
 
 		public static void UnloadUnusedAssets()
 		{
+		}
+	}
+
+	/// <summary>Nothing is fetched headless: the download is done by the next frame and its texture is blank.</summary>
+	public sealed class WWW
+	{
+		public WWW(string url)
+		{
+		}
+
+		public Texture2D texture
+		{
+			get { return new Texture2D(8, 8); }
 		}
 	}
 }
