@@ -62,14 +62,20 @@ public class SocialTests : EngineTest
 		return go;
 	}
 
+	private static GameObject Part(string name, GameObject parent, float x = 0f, float y = 0f)
+	{
+		GameObject go = Inactive(name, parent, x, y);
+		go.SetActive(true);
+		return go;
+	}
+
 	private static Button ButtonFor(GameObject target, string message, string name, float x, float y)
 	{
-		GameObject go = Inactive(name, target, x, y);
+		GameObject go = Part(name, target, x, y);
 		go.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
 		ButtonRedispatcher redispatcher = target.AddComponent<ButtonRedispatcher>();
 		redispatcher.button = go.AddComponent<Button>();
 		redispatcher.message = message;
-		go.SetActive(true);
 		return redispatcher.button;
 	}
 
@@ -84,6 +90,15 @@ public class SocialTests : EngineTest
 	{
 		Engine.PressPointer();
 		Point(target.transform.position);
+		Engine.ReleasePointer();
+		Engine.Step();
+	}
+
+	private static void Drag(Component box, float dy)
+	{
+		Engine.PressPointer();
+		Point(box.transform.position);
+		Point(box.transform.position + new Vector3(0f, dy, 0f));
 		Engine.ReleasePointer();
 		Engine.Step();
 	}
@@ -106,6 +121,62 @@ public class SocialTests : EngineTest
 		friends.InitializationComplete += () => done = true;
 		friends.Populate();
 		Assert.True(Engine.RunUntil(() => done, 10));
+	}
+
+	private LeaderboardList Leaderboard()
+	{
+		GameObject slot = Engine.Prefab(new GameObject("Slot"));
+		FriendSlotController row = slot.AddComponent<FriendSlotController>();
+		row.FirstName = Part("First", slot).AddComponent<TextMesh>();
+		row.LastName = Part("Last", slot).AddComponent<TextMesh>();
+		row.Score = Part("Score", slot).AddComponent<TextMesh>();
+		row.Rank = Part("Rank", slot).AddComponent<TextMesh>();
+		row.SlotHighlight = Inactive("Highlight", slot);
+		row.Picture = Part("Picture", slot).AddComponent<MeshRenderer>();
+		row.RequestButton = ButtonFor(slot, "SendRequest", "Send", 1.5f, 0f).gameObject;
+		row.CollectButton = ButtonFor(slot, "CollectRequest", "Collect", 2.5f, 0f).gameObject;
+
+		GameObject root = Inactive("Leaderboard");
+		LeaderboardList list = root.AddComponent<LeaderboardList>();
+		list.SpinnerPane = Part("Spinner", root);
+		list.LeaderboardPane = Part("Pane", root);
+		list.FriendSlotContainer = Part("Slots", list.LeaderboardPane);
+		list.FriendSlotPrefab = slot;
+		list.NumPreloadedFriends = 4;
+		list.NumCardsPerPage = 2;
+		list.DistanceBetweenSlots = -1f;
+		list.VelocityDampening = 150f;
+		list.SwitchTime = 0.2f;
+		list.SwitchEase = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+		GameObject box = Part("TouchBox", root, -2f, 0f);
+		box.AddComponent<BoxCollider2D>().size = new Vector2(1f, 10f);
+		list.TouchBox = box.AddComponent<SwipeListBox>();
+		root.SetActive(true);
+		Engine.Step();
+		list.InitializeCards();
+		return list;
+	}
+
+	private static GameObject EnterScreen(CardSelectorTabButton tab)
+	{
+		GameObject screen = Inactive("CardSelectorScene");
+		LeaderboardNotificationController badge = screen.AddComponent<LeaderboardNotificationController>();
+		badge.Button = tab;
+		badge.SessionDays = new[] { 2 };
+		screen.SetActive(true);
+		Engine.Step();
+		screen.SendMessage("OnScreenTransitionIn", "BoardScene", SendMessageOptions.DontRequireReceiver);
+		return screen;
+	}
+
+	private static CardSelectorTabButton Tab()
+	{
+		GameObject go = Inactive("LeaderboardTab", null, 2f, 3f);
+		go.AddComponent<BoxCollider2D>();
+		CardSelectorTabButton tab = go.AddComponent<CardSelectorTabButton>();
+		tab.NotificationBadge = Inactive("Badge", go);
+		go.SetActive(true);
+		return tab;
 	}
 
 	[Fact]
@@ -183,5 +254,158 @@ public class SocialTests : EngineTest
 		Assert.False(friends.GetFriendDataForId("1").CanSend);
 		interactions["1"]["lastSend"] -= 24 * 3600;
 		Assert.True(friends.GetFriendDataForId("1").CanSend);
+	}
+
+	[Fact]
+	public void LeaderboardShowsAPageAroundThePlayerAndRefreshesAfterMoreLevels()
+	{
+		FB.Users["100"].Score = 3;
+		LogIn();
+		LeaderboardList list = Leaderboard();
+		Assert.True(list.SpinnerPane.activeSelf);
+		Assert.False(list.LeaderboardPane.activeSelf);
+		Assert.True(Engine.RunUntil(() => list.Active, 10));
+		Engine.Step(3);
+
+		FriendSlotController[] rows = list.GetComponentsInChildren<FriendSlotController>();
+		Func<string[]> shown = () => rows.Select(r => r.Rank.text + " " + r.FirstName.text + "/" + r.LastName.text + " " + r.Score.text + (r.SlotHighlight.activeSelf ? " *" : "")
+			+ (r.RequestButton.activeSelf ? " send" : "") + (r.CollectButton.activeSelf ? " collect" : "")).ToArray();
+		Assert.False(list.SpinnerPane.activeSelf);
+		Assert.Equal(new[] { "3 Cher/Cher 6 send", "4 Cy/Diaz 4 collect", "5 Pat/Player 3 *", "6 Di/Eng 1 send" }, shown());
+		Assert.All(rows, r => Assert.NotNull(r.Picture.material.mainTexture));
+
+		Click(rows[0].RequestButton.transform);
+		Click(rows[1].CollectButton.transform);
+		Engine.Step(2);
+		Assert.Equal(new[] { "3 Cher/Cher 6", "4 Cy/Diaz 4 send", "5 Pat/Player 3 *", "6 Di/Eng 1 send" }, shown());
+		Assert.Contains(FB.AppRequests, r => r.ToId == "6");
+		Assert.Equal(100, player.GetComponent<CoinPurse>().Coins);
+
+		Levels(5);
+		list.InitializeCards();
+		Assert.True(list.SpinnerPane.activeSelf);
+		Assert.True(Engine.RunUntil(() => !list.SpinnerPane.activeSelf, 10));
+		Engine.Step();
+		Assert.Equal("5 Pat/Player 5 *", shown()[2]);
+		Assert.Equal(5, FB.Users["100"].Score);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void LeaderboardScrollsSpringsBackPastEitherEndDriftsAndRecenters()
+	{
+		LogIn();
+		LeaderboardList list = Leaderboard();
+		Assert.True(Engine.RunUntil(() => list.Active, 10));
+		Transform slots = list.FriendSlotContainer.transform;
+
+		Drag(list.TouchBox, 3f);
+		Engine.RunFor(0.5f);
+		Assert.Equal(2f, slots.localPosition.y, 3);
+		Drag(list.TouchBox, -3f);
+		Engine.RunFor(0.5f);
+		Assert.Equal(0f, slots.localPosition.y, 3);
+
+		Drag(list.TouchBox, 0.5f);
+		float released = slots.localPosition.y;
+		Engine.RunFor(0.5f);
+		float stopped = slots.localPosition.y;
+		Assert.InRange(stopped, released + 0.1f, 1.9f);
+		Engine.RunFor(0.5f);
+		Assert.Equal(stopped, slots.localPosition.y);
+
+		list.Recenter();
+		Engine.RunFor(0.5f);
+		Assert.Equal(0f, slots.localPosition.y, 3);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void RequestCardGrantsTheCoinsOfAllRequestsOnceAndCelebrates()
+	{
+		LogIn();
+		Populate();
+		Populate();
+		Engine.Step(2);
+		GameObject root = Inactive("RequestCard");
+		RequestCardController card = root.AddComponent<RequestCardController>();
+		card.AcceptPane = Part("AcceptPane", root);
+		card.NoRequestsPane = Part("NoRequests", root);
+		card.AcceptPortion = Part("AcceptPortion", root);
+		card.RespondPortion = Part("RespondPortion", root);
+		card.pictures = new[] { "A", "B", "C" }.Select(name => Part(name, root)).ToArray();
+		Array.ForEach(card.pictures, picture => picture.AddComponent<MeshRenderer>());
+		card.CoinsText = Part("Coins", root).AddComponent<TextMesh>();
+		card.CoinsPerReq = 100;
+		Animation animation = root.AddComponent<Animation>();
+		animation.AddClip(card.AcceptAnimationStart = new AnimationClip("AcceptStart", 0.5f), "AcceptStart");
+		animation.AddClip(card.AcceptAnimationEnd = new AnimationClip("AcceptEnd", 0.5f), "AcceptEnd");
+		Button accept = ButtonFor(root, "AcceptRequests", "Accept", 1f, -2f);
+		root.SetActive(true);
+
+		List<FriendData> senders = friends.GetRequests();
+		card.InitializeSenders(senders, senders.Select(sender => sender.RequestData).ToList());
+		card.InitializeSenders(senders, senders.Select(sender => sender.RequestData).ToList());
+		Assert.Equal("300", card.CoinsText.text);
+		Assert.Equal(new[] { true, true, false }, card.pictures.Select(picture => picture.activeSelf));
+		Assert.NotNull(card.pictures[1].renderer.material.mainTexture);
+		Assert.False(card.NoRequestsPane.activeSelf);
+
+		Click(accept);
+		Engine.Step(2);
+		Assert.Equal(300, player.GetComponent<CoinPurse>().Coins);
+		Assert.DoesNotContain(FB.AppRequests, r => r.ToId == "100");
+		Engine.RunFor(0.6f);
+		Assert.False(card.AcceptPortion.activeSelf);
+		Assert.True(card.RespondPortion.activeSelf);
+		Assert.True(animation.IsPlaying("AcceptEnd"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void LeaderboardBadgeIsClearedByLoginShownByLogoutAndUsedByTheTab()
+	{
+		Levels(5);
+		CardSelectorTabButton tab = Tab();
+		LogIn();
+		EnterScreen(tab);
+		Assert.False(tab.NotificationActive);
+		social.Logout();
+		Assert.True(tab.NotificationActive);
+		Click(tab);
+		Assert.False(tab.NotificationActive);
+
+		LogIn();
+		Assert.False(player.GetComponent<SeenFlags>().HasSeen("LeaderboardNotificationFirstSeen"));
+		social.Logout();
+		Assert.False(tab.NotificationActive);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void LeaderboardBadgeShowsOnTheFirstQualifyingEntryThenOnListedSessionDaysOnceADay()
+	{
+		CardSelectorTabButton tab = Tab();
+		SeenFlags flags = player.GetComponent<SeenFlags>();
+		DateTime today = DateTime.UtcNow.Date;
+		Levels(4);
+		EnterScreen(tab);
+		Assert.False(tab.NotificationActive);
+		Levels(5);
+		EnterScreen(tab);
+		Assert.True(tab.NotificationActive);
+		tab.UseNotification();
+		EnterScreen(tab);
+		Assert.False(tab.NotificationActive);
+
+		player.GetComponent<PlayerStatistics>().DaysPlayed.AddRange(new[] { today.AddDays(-3), today.AddDays(-2), today.AddDays(-1), today });
+		flags.MarkSeen("LeaderboardNotificationFirstSeen", 1, today.AddDays(-3));
+		flags.MarkSeen("LeaderboardNotificationLastSeen", 1, today.AddDays(-1));
+		EnterScreen(tab);
+		Assert.False(tab.NotificationActive);
+		flags.MarkSeen("LeaderboardNotificationFirstSeen", 1, today.AddDays(-2));
+		EnterScreen(tab);
+		Assert.True(tab.NotificationActive);
+		Assert.Empty(Engine.Exceptions);
 	}
 }
