@@ -1,12 +1,34 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
+/// <summary>
+/// Loads the game's other scenes on top of the start scene.
+/// </summary>
 public class AdditiveSceneLoader : MonoBehaviour
 {
+    public string[] Scenes;
+
     public Action AllSceneseLoaded { get; set; }
 
     public void LoadScenes()
     {
-        throw new NotImplementedException();
+        StartCoroutine(LoadAll());
+    }
+
+    private IEnumerator LoadAll()
+    {
+        foreach (string scene in Scenes)
+        {
+            Application.LoadLevelAdditive(scene);
+        }
+
+        // Additive loads finish at the end of the frame they were asked for.
+        yield return null;
+
+        if (AllSceneseLoaded != null)
+        {
+            AllSceneseLoaded();
+        }
     }
 }

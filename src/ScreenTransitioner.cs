@@ -1,4 +1,4 @@
-using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +11,14 @@ public class ScreenTransitioner : MonoBehaviour
 
     protected void OnTransition()
     {
-        throw new NotImplementedException();
+        StartCoroutine(TransitionAfterDelay());
+    }
+
+    private IEnumerator TransitionAfterDelay()
+    {
+        yield return new WaitForSeconds(delaySeconds);
+
+        // The GameStateSwitch holding this screen is among its parents.
+        SendMessageUpwards("OnTransitionToScreen", screenName);
     }
 }

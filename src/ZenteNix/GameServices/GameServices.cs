@@ -32,11 +32,22 @@ namespace ZenteNix.GameServices
 		public IGameServicesPlatform Platform { get; set; }
 		
 		public bool Ready {
-			get { throw new NotImplementedException(); }
+			get { return Platform != null && Platform.Ready; }
 		}
 		
+		/// <summary>
+		/// Starts the platform that is set; its Initialized is raised again from here.
+		/// </summary>
 		public void Initialize() {
-			throw new NotImplementedException();
+			Platform.Initialized -= OnPlatformInitialized;
+			Platform.Initialized += OnPlatformInitialized;
+			Platform.Initialize();
+		}
+		
+		private void OnPlatformInitialized(object sender, EventArgs e) {
+			if (Initialized != null) {
+				Initialized(this, e);
+			}
 		}
 	}
 }

@@ -1,9 +1,7 @@
-using System;
-
 namespace ZenteNix.Haptics {
 
 	/// <summary>
-	/// Plays haptic effects by name while haptics are enabled.
+	/// Plays haptic effects by name on the device while haptics are enabled.
 	/// </summary>
 	public class HapticsManager {
 		private static HapticsManager _instance = null;
@@ -11,7 +9,7 @@ namespace ZenteNix.Haptics {
 		public static HapticsManager Instance {
 			get {
 				if (_instance == null) {
-					_instance = new HapticsManager();
+					_instance = new HapticsManager { HapticsEnabled = true };
 				}
 
 				return _instance;
@@ -21,7 +19,9 @@ namespace ZenteNix.Haptics {
 		public bool HapticsEnabled { get; set; }
 
 		public void PlayEffect(string effectName, float intensity) {
-			throw new NotImplementedException();
+			if (HapticsEnabled) {
+				HapticsDevice.PlayEffect(effectName, intensity);
+			}
 		}
 	}
 

@@ -1,0 +1,36 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The start: builds the first scene and steps frames until the first screen after the splash has
+/// transitioned in, then quits (which saves) and prints what is active. The device and network are
+/// set from the environment (UNITY_PLATFORM, UNITY_DEVICE_MODEL, UNITY_INTERNET_REACHABILITY); the
+/// server's address is SSAPI_URL and the save folder UNITY_PERSISTENT_DATA_PATH.
+/// </summary>
+public static class Program
+{
+    public static int Main()
+    {
+        Engine.Platform = Setting("UNITY_PLATFORM", Engine.Platform);
+        Engine.DeviceModel = Environment.GetEnvironmentVariable("UNITY_DEVICE_MODEL") ?? Engine.DeviceModel;
+        Engine.InternetReachability = Setting("UNITY_INTERNET_REACHABILITY", Engine.InternetReachability);
+
+        Startup startup = StartScene.Build();
+        string screen = null;
+        startup.StateSwitch.ScreenTransitionInFinished += scene => screen = scene.name != startup.SplashScene ? scene.name : screen;
+        bool started = Engine.RunUntil(() => screen != null, 60 * 30);
+        Engine.Quit();
+
+        Console.WriteLine();
+        Console.WriteLine(started ? "Screen in: " + screen : "No screen came in after the splash.");
+        Console.WriteLine("Player: " + PlayerSingleton.Get<CoinPurse>().Coins + " coins");
+        Console.Write(Engine.PrintHierarchy());
+        return started ? 0 : 1;
+    }
+
+    private static T Setting<T>(string name, T value) where T : struct
+    {
+        string text = Environment.GetEnvironmentVariable(name);
+        return text != null ? (T)Enum.Parse(typeof(T), text) : value;
+    }
+}
