@@ -16,16 +16,15 @@ public static class Program
         Engine.InternetReachability = Setting("UNITY_INTERNET_REACHABILITY", Engine.InternetReachability);
 
         Startup startup = StartScene.Build();
-        string screen = null;
-        startup.StateSwitch.ScreenTransitionInFinished += scene => screen = scene.name != startup.SplashScene ? scene.name : screen;
-        bool started = Engine.RunUntil(() => screen != null, 60 * 30);
+        string screen = StartScene.RunUntilFirstScreen(startup, 60 * 30);
         Engine.Quit();
 
         Console.WriteLine();
-        Console.WriteLine(started ? "Screen in: " + screen : "No screen came in after the splash.");
-        Console.WriteLine("Player: " + PlayerSingleton.Get<CoinPurse>().Coins + " coins");
+        Console.WriteLine(screen != null ? "Screen in: " + screen : "No screen came in after the splash.");
+        DateTime installed = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(PlayerSingleton.Get<PlayerStatistics>().InstallDateUnix);
+        Console.WriteLine("Player: " + PlayerSingleton.Get<CoinPurse>().Coins + " coins, installed " + installed.ToString("u"));
         Console.Write(Engine.PrintHierarchy());
-        return started ? 0 : 1;
+        return screen != null ? 0 : 1;
     }
 
     private static T Setting<T>(string name, T value) where T : struct

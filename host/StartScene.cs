@@ -20,7 +20,7 @@ public static class StartScene
 
         GameObject store = Inactive("Store");
         store.AddComponent<SolitaireSlotsStoreSingleton>();
-        store.AddComponent<GoodsGranter>();
+        store.AddComponent<GoodsGranter>().Goods = new GoodsGranter.Good[0];
 
         GameObject player = Inactive("Player");
         player.AddComponent<PlayerSingleton>();
@@ -55,6 +55,18 @@ public static class StartScene
         player.SetActive(true);
         root.SetActive(true);
         return startup;
+    }
+
+    /// <summary>
+    /// Steps frames until the first screen after the splash has transitioned in; its name, or null
+    /// when none has after maxFrames.
+    /// </summary>
+    public static string RunUntilFirstScreen(Startup startup, int maxFrames)
+    {
+        string screen = null;
+        startup.StateSwitch.ScreenTransitionInFinished += scene => screen = scene.name != SplashScene ? scene.name : screen;
+        Engine.RunUntil(() => screen != null, maxFrames);
+        return screen;
     }
 
     private static void BuildSplash()

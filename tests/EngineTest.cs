@@ -1,7 +1,12 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
+using ZenteNix.Analytics;
 
 // The engine stand-in is one static world, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,6 +23,30 @@ public abstract class EngineTest : IDisposable
 		Engine.Reset();
 		Engine.EchoLog = false;
 		Engine.PersistentDataPath = DataPath;
+	}
+
+	/// <summary>
+	/// The analytics events that counting sends, with analytics started as AnalyticsManager.Initialize
+	/// leaves them (without the device facts) and stopped again afterwards.
+	/// </summary>
+	protected static IDictionary[] SentEvents(Action counting)
+	{
+		FieldInfo instance = typeof(AnalyticsManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+		AnalyticsManager manager = new AnalyticsManager();
+		EventQueue queue = new EventQueue { Configuration = new Configuration { AppConfiguration = new AppConfiguration() } };
+		typeof(AnalyticsManager).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, queue);
+		typeof(AnalyticsManager).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, new SessionInfo { SessionId = "s" });
+		instance.SetValue(null, manager);
+		try
+		{
+			counting();
+		}
+		finally
+		{
+			instance.SetValue(null, null);
+		}
+		var pending = (IEnumerable<EventCollection>)typeof(EventQueue).GetField("_pendingEvents", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(queue);
+		return pending.SelectMany(collection => collection.Events.Cast<IDictionary>()).ToArray();
 	}
 
 	public virtual void Dispose()

@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
-using ZenteNix.Analytics;
 
 public class PlayerStateTests : EngineTest
 {
@@ -238,26 +236,10 @@ public class PlayerStateTests : EngineTest
 		// Before analytics start the count is dropped.
 		ftue.RecordStat("first_spin");
 
-		// Analytics started as AnalyticsManager.Initialize leaves them, without the device facts.
-		FieldInfo instance = typeof(AnalyticsManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
-		AnalyticsManager manager = new AnalyticsManager();
-		EventQueue queue = new EventQueue { Configuration = new Configuration { AppConfiguration = new AppConfiguration() } };
-		typeof(AnalyticsManager).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, queue);
-		typeof(AnalyticsManager).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, new SessionInfo { SessionId = "s" });
-		instance.SetValue(null, manager);
-		try
-		{
+		var events = SentEvents(() => {
 			ftue.RecordStat("first_spin");
 			Stats.Count(CommonTaxonomy.PURCHASE_AREA, 2f, "economy", "coin_buckets", "0001");
-		}
-		finally
-		{
-			instance.SetValue(null, null);
-		}
-
-		var pending = (IEnumerable<EventCollection>)typeof(EventQueue).GetField("_pendingEvents", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(queue);
-		var events = pending.Single().Events.Cast<IDictionary>()
-			.Select(e => e["event_key"] + " " + e["value"] + " " + ((IDictionary)e["event_data"])["area"]);
+		}).Select(e => e["event_key"] + " " + e["value"] + " " + ((IDictionary)e["event_data"])["area"]);
 		Assert.Equal(new[] { "ftue|first_spin 1 ftue", "economy|coin_buckets|0001 2 purchase_area" }, events);
 	}
 }
