@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// Which board cells belong to a level's pattern.
 /// </summary>
@@ -7,8 +5,13 @@ public class PatternVO
 {
     public string DisplayName { get; set; }
 
+    /// <summary>
+    /// Indexed [row][column]; true where the cell is part of the pattern.
+    /// </summary>
+    public bool[][] Cells { get; set; }
+
     public bool GetValue(int row, int column)
     {
-        throw new NotImplementedException();
+        return Cells[row][column];
     }
 }
