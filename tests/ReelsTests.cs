@@ -117,6 +117,9 @@ public class ReelsTests : EngineTest
 			Mark(board, results);
 		}
 		Assert.False(player.GetComponent<SeenFlags>().HasSeen("GivenJackpot"));
+		player.GetComponent<RuntimeConfiguration>().SetValue("RatingJackpotEnabled", "1");
+		player.GetComponent<SeenFlags>().MarkSeen("GivenJackpot");
+		Assert.True(picker.Pick(Spin(NewBoard(), 4)).Distinct().Count() > 1, "one jackpot a player");
 		// Column 0 holds Ace to Five: a King is bent down to 0.4%.
 		Assert.Equal(new[] { 1f, 4e-3f }, picker.GetWeights(Spin(board, 5), 0).Where(w => w.rank == CardRank.Ace || w.rank == CardRank.King).Select(w => w.weight));
 
