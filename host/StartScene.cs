@@ -35,6 +35,8 @@ public static class StartScene
         player.AddComponent<FTUE>();
         player.AddComponent<RuntimeConfiguration>();
 
+        GameObject social = SocialNetwork();
+
         GameObject root = Inactive("Startup");
         Startup startup = root.AddComponent<Startup>();
         startup.SplashScene = SplashScene;
@@ -53,8 +55,26 @@ public static class StartScene
 
         store.SetActive(true);
         player.SetActive(true);
+        social.SetActive(true);
         root.SetActive(true);
         return startup;
+    }
+
+    /// <summary>
+    /// The social network object, left inactive: Facebook behind the SocialNetworkingManager, and
+    /// the friend list that the leaderboard and the request card read.
+    /// </summary>
+    public static GameObject SocialNetwork()
+    {
+        GameObject social = Inactive("SocialNetwork");
+        social.AddComponent<SocialNetworkSingleton>();
+        social.AddComponent<FacebookIntegration>();
+        FriendListManager friends = social.AddComponent<FriendListManager>();
+        friends.socialNetwork = social.AddComponent<SocialNetworkingManager>();
+        friends.SendCooldownHours = 24;
+        friends.UseRequests = true;
+        friends.RequestValue = 100;
+        return social;
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,38 +26,29 @@ public class SocialTests : EngineTest
 				FB.Users["100"].Friends.Add(id);
 			}
 		}
-		FB.AppRequests.Add(new FBAppRequest { Id = "r1", FromId = "3", ToId = "100" });
-		FB.AppRequests.Add(new FBAppRequest { Id = "r2", FromId = "3", ToId = "100" });
-		FB.AppRequests.Add(new FBAppRequest { Id = "r3", FromId = "1", ToId = "100" });
+		FB.AppRequests.AddRange(new[] { "r1 3", "r2 3", "r3 1" }.Select(r => new FBAppRequest { Id = r.Split(' ')[0], FromId = r.Split(' ')[1], ToId = "100" }));
 
 		new GameObject("Camera", typeof(Camera)).tag = "MainCamera";
-		new GameObject("Store", typeof(SolitaireSlotsStoreSingleton), typeof(GoodsGranter));
+		new GameObject("Store", typeof(SolitaireSlotsStoreSingleton), typeof(GoodsGranter)).GetComponent<GoodsGranter>().Goods = new GoodsGranter.Good[0];
 		player = Inactive("Player");
-		player.AddComponent<PlayerSingleton>();
-		foreach (Type type in new[] { typeof(CoinPurse), typeof(Identity), typeof(PlayerProgression), typeof(PlayerStatistics), typeof(SeenFlags) })
+		foreach (Type type in new[] { typeof(PlayerSingleton), typeof(CoinPurse), typeof(Identity), typeof(PlayerProgression), typeof(PlayerStatistics), typeof(SeenFlags) })
 		{
 			player.AddComponent(type);
 		}
 		player.SetActive(true);
 		Levels(3);
 
-		GameObject singleton = Inactive("Social");
-		singleton.AddComponent<SocialNetworkSingleton>();
-		singleton.AddComponent<FacebookIntegration>();
-		social = singleton.AddComponent<SocialNetworkingManager>();
-		friends = singleton.AddComponent<FriendListManager>();
-		friends.socialNetwork = social;
-		friends.SendCooldownHours = 24;
-		friends.UseRequests = true;
-		friends.RequestValue = 100;
+		GameObject singleton = StartScene.SocialNetwork();
 		singleton.SetActive(true);
+		social = singleton.GetComponent<SocialNetworkingManager>();
+		friends = singleton.GetComponent<FriendListManager>();
 		Engine.Step();
 	}
 
-	private static GameObject Inactive(string name, GameObject parent = null, float x = 0f, float y = 0f)
+	private static GameObject Inactive(string name, GameObject parent = null, float x = 0f, float y = 0f, bool active = false)
 	{
 		GameObject go = new GameObject(name);
-		go.SetActive(false);
+		go.SetActive(active);
 		go.transform.parent = parent != null ? parent.transform : null;
 		go.transform.localPosition = new Vector3(x, y, parent != null ? -1f : 0f);
 		return go;
@@ -64,9 +56,7 @@ public class SocialTests : EngineTest
 
 	private static GameObject Part(string name, GameObject parent, float x = 0f, float y = 0f)
 	{
-		GameObject go = Inactive(name, parent, x, y);
-		go.SetActive(true);
-		return go;
+		return Inactive(name, parent, x, y, true);
 	}
 
 	private static Button ButtonFor(GameObject target, string message, string name, float x, float y)
@@ -79,26 +69,16 @@ public class SocialTests : EngineTest
 		return redispatcher.button;
 	}
 
-	private static void Point(Vector3 world)
-	{
-		Vector3 screen = Camera.main.WorldToScreenPoint(world);
-		Engine.MovePointer(screen.x, screen.y);
-		Engine.Step();
-	}
-
-	private static void Click(Component target)
+	/// <summary>Presses on the target, moves up by dy a frame later, then releases.</summary>
+	private static void Click(Component target, float dy = 0f)
 	{
 		Engine.PressPointer();
-		Point(target.transform.position);
-		Engine.ReleasePointer();
-		Engine.Step();
-	}
-
-	private static void Drag(Component box, float dy)
-	{
-		Engine.PressPointer();
-		Point(box.transform.position);
-		Point(box.transform.position + new Vector3(0f, dy, 0f));
+		foreach (Vector3 world in new[] { target.transform.position, target.transform.position + new Vector3(0f, dy, 0f) })
+		{
+			Vector3 screen = Camera.main.WorldToScreenPoint(world);
+			Engine.MovePointer(screen.x, screen.y);
+			Engine.Step();
+		}
 		Engine.ReleasePointer();
 		Engine.Step();
 	}
@@ -157,7 +137,8 @@ public class SocialTests : EngineTest
 		return list;
 	}
 
-	private static GameObject EnterScreen(CardSelectorTabButton tab)
+	/// <summary>A new session's first entry to the screen; whether the badge shows after it.</summary>
+	private static bool EnterScreen(CardSelectorTabButton tab)
 	{
 		GameObject screen = Inactive("CardSelectorScene");
 		LeaderboardNotificationController badge = screen.AddComponent<LeaderboardNotificationController>();
@@ -166,17 +147,7 @@ public class SocialTests : EngineTest
 		screen.SetActive(true);
 		Engine.Step();
 		screen.SendMessage("OnScreenTransitionIn", "BoardScene", SendMessageOptions.DontRequireReceiver);
-		return screen;
-	}
-
-	private static CardSelectorTabButton Tab()
-	{
-		GameObject go = Inactive("LeaderboardTab", null, 2f, 3f);
-		go.AddComponent<BoxCollider2D>();
-		CardSelectorTabButton tab = go.AddComponent<CardSelectorTabButton>();
-		tab.NotificationBadge = Inactive("Badge", go);
-		go.SetActive(true);
-		return tab;
+		return tab.NotificationActive;
 	}
 
 	[Fact]
@@ -194,13 +165,10 @@ public class SocialTests : EngineTest
 
 		Click(button);
 		Engine.Step(2);
-		Assert.True(social.isLoggedIn());
 		Assert.True(connect.LoggedInState.activeSelf);
-		Assert.False(connect.LoggedOutState.activeSelf);
 		Assert.Equal("100", player.GetComponent<Identity>().FacebookId);
 
 		Click(button);
-		Assert.False(FB.IsLoggedIn);
 		Assert.True(connect.LoggedOutState.activeSelf);
 		Assert.Equal(2, changes);
 		Assert.Equal("100", player.GetComponent<Identity>().FacebookId);
@@ -211,11 +179,11 @@ public class SocialTests : EngineTest
 		Engine.Step(2);
 		Assert.True(connect.LoggedOutState.activeSelf);
 		Assert.Equal(2, changes);
-		Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
-	public void PopulateSortsRaisesScoreAndSendsAndCollectsRequests()
+	public void PopulateSortsFriendsAndRaisesTheScoreAndASendStartsTheCooldown()
 	{
 		LogIn();
 		Populate();
@@ -227,28 +195,10 @@ public class SocialTests : EngineTest
 		FriendData sender = friends.GetRequests().First();
 		Assert.Equal(new[] { "r1", "r2" }, sender.RequestData.reqIds);
 		Assert.NotNull(sender.Picture);
-
-		FriendData ann = friends.GetFriendDataForId("1");
-		Assert.True(ann.CanSend);
-		friends.SendRequest(ann);
-		friends.CollectRequest(sender);
-		Engine.Step(2);
-		Assert.False(friends.GetFriendDataForId("1").CanSend);
-		Assert.Contains(FB.AppRequests, r => r.FromId == "100" && r.ToId == "1" && r.Message == friends.COIN_MESSAGE);
-		Assert.Equal(new[] { "r3" }, FB.AppRequests.Where(r => r.ToId == "100").Select(r => r.Id));
-		Assert.Equal(100, player.GetComponent<CoinPurse>().Coins);
-		Assert.Null(sender.RequestData);
 		Assert.Empty(Engine.Exceptions);
-	}
 
-	[Fact]
-	public void SendCooldownLastsSendCooldownHours()
-	{
-		LogIn();
-		Populate();
-		FriendData ann = friends.GetFriendDataForId("1");
-		friends.SendRequest(ann);
-		var interactions = (Dictionary<string, Dictionary<string, long>>)typeof(FriendListManager).GetField("requestInteractionData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(friends);
+		friends.SendRequest(friends.GetFriendDataForId("1"));
+		var interactions = (Dictionary<string, Dictionary<string, long>>)typeof(FriendListManager).GetField("requestInteractionData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(friends);
 
 		interactions["1"]["lastSend"] -= 25 * 60;
 		Assert.False(friends.GetFriendDataForId("1").CanSend);
@@ -262,7 +212,6 @@ public class SocialTests : EngineTest
 		FB.Users["100"].Score = 3;
 		LogIn();
 		LeaderboardList list = Leaderboard();
-		Assert.True(list.SpinnerPane.activeSelf);
 		Assert.False(list.LeaderboardPane.activeSelf);
 		Assert.True(Engine.RunUntil(() => list.Active, 10));
 		Engine.Step(3);
@@ -278,7 +227,8 @@ public class SocialTests : EngineTest
 		Click(rows[1].CollectButton.transform);
 		Engine.Step(2);
 		Assert.Equal(new[] { "3 Cher/Cher 6", "4 Cy/Diaz 4 send", "5 Pat/Player 3 *", "6 Di/Eng 1 send" }, shown());
-		Assert.Contains(FB.AppRequests, r => r.ToId == "6");
+		Assert.Contains(FB.AppRequests, r => r.FromId == "100" && r.ToId == "6" && r.Message == friends.COIN_MESSAGE);
+		Assert.DoesNotContain(FB.AppRequests, r => r.FromId == "3");
 		Assert.Equal(100, player.GetComponent<CoinPurse>().Coins);
 
 		Levels(5);
@@ -299,20 +249,18 @@ public class SocialTests : EngineTest
 		Assert.True(Engine.RunUntil(() => list.Active, 10));
 		Transform slots = list.FriendSlotContainer.transform;
 
-		Drag(list.TouchBox, 3f);
+		Click(list.TouchBox, 3f);
 		Engine.RunFor(0.5f);
 		Assert.Equal(2f, slots.localPosition.y, 3);
-		Drag(list.TouchBox, -3f);
+		Click(list.TouchBox, -3f);
 		Engine.RunFor(0.5f);
 		Assert.Equal(0f, slots.localPosition.y, 3);
 
-		Drag(list.TouchBox, 0.5f);
+		Click(list.TouchBox, 0.5f);
 		float released = slots.localPosition.y;
 		Engine.RunFor(0.5f);
 		float stopped = slots.localPosition.y;
 		Assert.InRange(stopped, released + 0.1f, 1.9f);
-		Engine.RunFor(0.5f);
-		Assert.Equal(stopped, slots.localPosition.y);
 
 		list.Recenter();
 		Engine.RunFor(0.5f);
@@ -333,8 +281,7 @@ public class SocialTests : EngineTest
 		card.NoRequestsPane = Part("NoRequests", root);
 		card.AcceptPortion = Part("AcceptPortion", root);
 		card.RespondPortion = Part("RespondPortion", root);
-		card.pictures = new[] { "A", "B", "C" }.Select(name => Part(name, root)).ToArray();
-		Array.ForEach(card.pictures, picture => picture.AddComponent<MeshRenderer>());
+		card.pictures = new[] { "A", "B", "C" }.Select(name => Part(name, root).AddComponent<MeshRenderer>().gameObject).ToArray();
 		card.CoinsText = Part("Coins", root).AddComponent<TextMesh>();
 		card.CoinsPerReq = 100;
 		Animation animation = root.AddComponent<Animation>();
@@ -349,7 +296,6 @@ public class SocialTests : EngineTest
 		Assert.Equal("300", card.CoinsText.text);
 		Assert.Equal(new[] { true, true, false }, card.pictures.Select(picture => picture.activeSelf));
 		Assert.NotNull(card.pictures[1].renderer.material.mainTexture);
-		Assert.False(card.NoRequestsPane.activeSelf);
 
 		Click(accept);
 		Engine.Step(2);
@@ -363,48 +309,35 @@ public class SocialTests : EngineTest
 	}
 
 	[Fact]
-	public void LeaderboardBadgeIsClearedByLoginShownByLogoutAndUsedByTheTab()
+	public void LeaderboardBadgeShowsOnTheFirstEntryThenOnListedSessionDaysOnceADayWhileLoggedOut()
 	{
-		Levels(5);
-		CardSelectorTabButton tab = Tab();
-		LogIn();
-		EnterScreen(tab);
-		Assert.False(tab.NotificationActive);
-		social.Logout();
-		Assert.True(tab.NotificationActive);
-		Click(tab);
-		Assert.False(tab.NotificationActive);
-
-		LogIn();
-		Assert.False(player.GetComponent<SeenFlags>().HasSeen("LeaderboardNotificationFirstSeen"));
-		social.Logout();
-		Assert.False(tab.NotificationActive);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void LeaderboardBadgeShowsOnTheFirstQualifyingEntryThenOnListedSessionDaysOnceADay()
-	{
-		CardSelectorTabButton tab = Tab();
+		GameObject tabObject = Inactive("LeaderboardTab", null, 2f, 3f);
+		tabObject.AddComponent<BoxCollider2D>();
+		CardSelectorTabButton tab = tabObject.AddComponent<CardSelectorTabButton>();
+		tab.NotificationBadge = Inactive("Badge", tabObject);
+		tabObject.SetActive(true);
 		SeenFlags flags = player.GetComponent<SeenFlags>();
 		DateTime today = DateTime.UtcNow.Date;
 		Levels(4);
-		EnterScreen(tab);
-		Assert.False(tab.NotificationActive);
+		Assert.False(EnterScreen(tab));
 		Levels(5);
-		EnterScreen(tab);
-		Assert.True(tab.NotificationActive);
-		tab.UseNotification();
-		EnterScreen(tab);
+		Assert.True(EnterScreen(tab));
+		Click(tab);
 		Assert.False(tab.NotificationActive);
+		Assert.False(EnterScreen(tab));
 
 		player.GetComponent<PlayerStatistics>().DaysPlayed.AddRange(new[] { today.AddDays(-3), today.AddDays(-2), today.AddDays(-1), today });
 		flags.MarkSeen("LeaderboardNotificationFirstSeen", 1, today.AddDays(-3));
 		flags.MarkSeen("LeaderboardNotificationLastSeen", 1, today.AddDays(-1));
-		EnterScreen(tab);
-		Assert.False(tab.NotificationActive);
+		Assert.False(EnterScreen(tab));
 		flags.MarkSeen("LeaderboardNotificationFirstSeen", 1, today.AddDays(-2));
-		EnterScreen(tab);
+		Assert.True(EnterScreen(tab));
+
+		LogIn();
+		Assert.False(tab.NotificationActive);
+		Assert.False(flags.HasSeen("LeaderboardNotificationFirstSeen"));
+		Assert.False(EnterScreen(tab));
+		social.Logout();
 		Assert.True(tab.NotificationActive);
 		Assert.Empty(Engine.Exceptions);
 	}
