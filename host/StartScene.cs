@@ -34,6 +34,7 @@ public static class StartScene
         player.AddComponent<SeenFlags>();
         player.AddComponent<FTUE>();
         player.AddComponent<RuntimeConfiguration>();
+        player.AddComponent<RatingSchedule>();
 
         GameObject root = Inactive("Startup");
         Startup startup = root.AddComponent<Startup>();
