@@ -96,7 +96,7 @@ public class DooberTests : EngineTest
 		Assert.Equal(new Vector3(0, -3, 0), coin.transform.position);
 		Assert.NotEqual(FlyingLayer, coin.layer);
 
-		float bow = 0, scale = 1;
+		float bow = 0, sideways = 0, scale = 1;
 		bool arrived = Engine.RunUntil(() =>
 		{
 			if (coin == null)
@@ -105,7 +105,10 @@ public class DooberTests : EngineTest
 			}
 			Assert.InRange(coin.transform.localScale.x, 0, scale);
 			scale = coin.transform.localScale.x;
-			bow = Math.Max(bow, Math.Abs(coin.transform.position.x));
+			// The bow grows and shrinks smoothly: no frame moves the coin sideways by half of it.
+			Assert.InRange(Math.Abs(coin.transform.position.x) - sideways, -0.35f, 0.35f);
+			sideways = Math.Abs(coin.transform.position.x);
+			bow = Math.Max(bow, sideways);
 			Assert.Equal(0, purse.DisplayCoins);
 			return false;
 		}, 60);
