@@ -1,7 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
+using ZenteNix.Analytics;
 
 public class DooberTests : EngineTest
 {
@@ -16,12 +20,27 @@ public class DooberTests : EngineTest
 		GameObject camera = new GameObject("Camera", typeof(Camera));
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0, 0, -10);
-		new GameObject("Store", typeof(SolitaireSlotsStoreSingleton), typeof(GoodsGranter));
-		purse = new GameObject("Player", typeof(PlayerSingleton), typeof(CoinPurse)).GetComponent<CoinPurse>();
+		new GameObject("Store", typeof(SolitaireSlotsStoreSingleton), typeof(GoodsGranter)).GetComponent<GoodsGranter>().Goods = new GoodsGranter.Good[0];
+		purse = new GameObject("Player", typeof(PlayerSingleton), typeof(CoinPurse), typeof(SeenFlags), typeof(PlayerProgression)).GetComponent<CoinPurse>();
 		manager = new GameObject("Doobers", typeof(DooberManagerSingleton), typeof(DooberManager), typeof(TouchController)).GetComponent<DooberManager>();
 		receiver = new GameObject("PurseDisplay", typeof(CoinDooberReceiver)).GetComponent<CoinDooberReceiver>();
 		receiver.transform.position = new Vector3(0, 4, 0);
 		Engine.Step();
+	}
+
+	private static void Touch(Vector3 world)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(world);
+		Engine.MovePointer(screen.x, screen.y);
+		Engine.PressPointer();
+		Engine.Step(2);
+		Engine.ReleasePointer();
+		Engine.Step();
+	}
+
+	private static bool Flying(GameObject doober)
+	{
+		return doober == null || doober.layer == FlyingLayer;
 	}
 
 	private static T CoinPrefab<T>(float secondsAlive = 100f) where T : CoinDooberBehaviour
@@ -170,6 +189,78 @@ public class DooberTests : EngineTest
 			Assert.True(positions[i] == bounds.transform.GetChild(i).position);
 			Assert.True(sizes[i] == ((BoxCollider2D)bounds.transform.GetChild(i).gameObject.collider2D).size);
 		}
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TouchCollectsTouchableDoobersNearItAndCountsTheFirstPickupOnce()
+	{
+		PlayerSingleton.Get<PlayerProgression>().TotalRoundsStarted = 42;
+		EventQueue queue = new EventQueue { Configuration = new Configuration { AppConfiguration = new AppConfiguration() } };
+		AnalyticsManager analytics = new AnalyticsManager();
+		typeof(AnalyticsManager).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(analytics, queue);
+		typeof(AnalyticsManager).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(analytics, new SessionInfo { SessionId = "s" });
+		FieldInfo instance = typeof(AnalyticsManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+		instance.SetValue(null, analytics);
+		try
+		{
+			CoinDooberBehaviour untouchable = CoinPrefab<CoinDooberBehaviour>();
+			untouchable.CanTouch = false;
+			List<GameObject> left = Launch(Shell(new Vector3(-2, -3, 0), CoinPrefab<CoinDooberBehaviour>(), untouchable), 1, 10);
+			List<GameObject> right = Launch(Shell(new Vector3(2, -3, 0), CoinPrefab<CoinDooberBehaviour>()), 1, 20);
+
+			Touch(new Vector3(-2.5f, -1, 0));
+			Assert.True(Flying(left[0]));
+			Assert.False(Flying(left[1]) || Flying(right[0]));
+			Assert.True(PlayerSingleton.Get<SeenFlags>().HasSeen("hasCollectedDoober"));
+			Touch(new Vector3(2, -3, 0));
+			Assert.True(Flying(right[0]));
+			Assert.True(Engine.RunUntil(() => left[0] == null && right[0] == null, 60));
+			Assert.Equal(30, purse.DisplayCoins);
+		}
+		finally
+		{
+			instance.SetValue(null, null);
+		}
+		var pending = (IEnumerable<EventCollection>)typeof(EventQueue).GetField("_pendingEvents", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(queue);
+		var events = pending.Single().Events.Cast<IDictionary>().Select(e => e["event_key"] + " " + ((IDictionary)e["event_data"])["area"]);
+		Assert.Equal(new[] { "ftue|first_doober_collected|round_00042 ftue" }, events);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void PickupRadiusWidensPastTheDooberCountThresholdAndNarrowsBelowIt()
+	{
+		manager.dooberCountThreshold = 2;
+		DooberShellData shell = Shell(new Vector3(0, -3, 0), CoinPrefab<CoinDooberBehaviour>());
+		List<GameObject> doobers = Launch(shell, 3, 1);
+		Touch(new Vector3(0, 1.5f, 0));
+		Assert.All(doobers, doober => Assert.True(Flying(doober)));
+		Assert.True(Engine.RunUntil(() => !manager.hasDoobers(), 60));
+
+		GameObject coin = Launch(shell, 1, 1)[0];
+		Touch(new Vector3(0, 1.5f, 0));
+		Assert.False(Flying(coin));
+		Touch(new Vector3(0, -0.5f, 0));
+		Assert.True(Flying(coin));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void MutedDoobersCollectSilentlyAndCollectDoobersActsOnAll()
+	{
+		CoinDooberBehaviour prefab = CoinPrefab<CoinDooberBehaviour>();
+		prefab.gameObject.AddComponent<SFXList>().clips = new[] { new AudioClip("collect", 0.5f) };
+		DooberShellData shell = Shell(Vector3.zero, prefab);
+		List<GameObject> loud = Launch(shell, 2, 1);
+		manager.CollectDoobers(false);
+		List<GameObject> muted = Launch(shell, 2, 1);
+		manager.MuteDoobers();
+		manager.CollectDoobers(false);
+
+		Assert.All(loud.Concat(muted), doober => Assert.True(Flying(doober)));
+		Assert.All(loud, doober => Assert.Equal(new[] { "collect" }, doober.audio.PlayedClips.Select(clip => clip.name)));
+		Assert.All(muted, doober => Assert.Empty(doober.audio.PlayedClips));
 		Assert.Empty(Engine.Exceptions);
 	}
 }
