@@ -16,7 +16,12 @@ public static class StartScene
     {
         Engine.RegisterScene(SplashScene, BuildSplash);
         Engine.RegisterScene(CardSelectorScene, () => Screen(CardSelectorScene, null, null));
-        Engine.RegisterScene(BoardScene, () => Screen(BoardScene, new AnimationClip("BoardIn", 0.5f), new AnimationClip("BoardOut", 0.3f)));
+        Engine.RegisterScene(BoardScene, () => Screen(BoardScene, new AnimationClip("BoardIn", 0.5f), new AnimationClip("BoardOut", 0.3f), BoardDoobers));
+        Engine.DefineLayer("FlyingDoober", 8);
+
+        GameObject camera = new GameObject("Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 0, -10);
 
         GameObject store = Inactive("Store");
         store.AddComponent<SolitaireSlotsStoreSingleton>();
@@ -86,14 +91,65 @@ public static class StartScene
         Activate(splash);
     }
 
-    private static void Screen(string name, AnimationClip inClip, AnimationClip outClip)
+    private static void Screen(string name, AnimationClip inClip, AnimationClip outClip, System.Action<GameObject> fill = null)
     {
         GameObject screen = Inactive(name);
         screen.AddComponent<Animation>();
         ScreenTransition transition = screen.AddComponent<ScreenTransition>();
         transition.TransitionInClip = inClip;
         transition.TransitionOutClip = outClip;
+        if (fill != null)
+        {
+            fill(screen);
+        }
         Activate(screen);
+    }
+
+    /// <summary>
+    /// The board's coin doobers: launched from below the cards, gathered by touch within the screen's
+    /// walls, flying to the purse's display at the top, which shows their coins as they arrive.
+    /// </summary>
+    private static void BoardDoobers(GameObject board)
+    {
+        GameObject doobers = Child(board, "Doobers", Vector3.zero);
+        doobers.AddComponent<DooberManagerSingleton>();
+        doobers.AddComponent<DooberManager>();
+        doobers.AddComponent<TouchController>();
+        GameObject bounds = Child(doobers, "Bounds", Vector3.zero);
+        bounds.AddComponent<DooberBoundsController>();
+        foreach (string wall in new[] { "Top", "Bottom", "Right", "Left" })
+        {
+            Child(bounds, wall, Vector3.zero).AddComponent<BoxCollider2D>();
+        }
+
+        Child(board, "CoinDooberReceiver", new Vector3(0, 4.5f, 0)).AddComponent<CoinDooberReceiver>();
+
+        GameObject coin = Engine.Prefab(new GameObject("CoinDoober"));
+        coin.AddComponent<Rigidbody2D>();
+        coin.AddComponent<CircleCollider2D>().radius = 0.3f;
+        coin.AddComponent<SFXList>().clips = new[] { new AudioClip("collect", 0.3f) };
+        CoinDooberBehaviour behaviour = coin.AddComponent<CoinDooberBehaviour>();
+        behaviour.SecondsAlive = 1.5f;
+        behaviour.CollectThreshold = 0.3f;
+
+        GameObject launcher = Child(board, "DooberLauncher", new Vector3(0, -1, 0));
+        DooberShellData shell = launcher.AddComponent<DooberShellData>();
+        shell.doobers = new[] { coin };
+        shell.positionVariance = new Vector3(0.5f, 0.5f, 0);
+        shell.arcLength = 30;
+        shell.muzzleDirection = Vector2.up;
+        shell.initialVeclocity = 300;
+        DooberMagazineMapping magazine = launcher.AddComponent<DooberMagazineMapping>();
+        magazine.dooberShells.Add(new DooberMagazineMapping.DooberShellEntry { type = DooberMagazineMapping.DooberType.Coin, shellData = shell });
+        launcher.AddComponent<DooberLauncher>().magazine = magazine;
+    }
+
+    private static GameObject Child(GameObject parent, string name, Vector3 localPosition)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        child.transform.localPosition = localPosition;
+        return child;
     }
 
     private static GameObject Inactive(string name)

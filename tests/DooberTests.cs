@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
-using ZenteNix.Analytics;
 
 public class DooberTests : EngineTest
 {
@@ -96,7 +94,7 @@ public class DooberTests : EngineTest
 			Assert.InRange(velocity.magnitude, 0.9f, 1.1f);
 			Assert.True(velocity == doobers[i - i % 2].rigidbody2D.velocity);
 			Vector3 offset = doobers[i].transform.position - new Vector3(1, -3, 0) - (Vector3)(velocity * Time.fixedDeltaTime);
-			Assert.True(Math.Abs(offset.x) <= 0.5f && Math.Abs(offset.y) <= 0.5f, offset.ToString());
+			Assert.True(Math.Abs(offset.x) <= 0.5f && Math.Abs(offset.y) <= 0.5f);
 		}
 		manager.CollectDoobers(true);
 		Engine.Step();
@@ -140,6 +138,31 @@ public class DooberTests : EngineTest
 	}
 
 	[Fact]
+	public void TouchCollectsTouchableDoobersNearItAndCountsTheFirstPickupOnce()
+	{
+		PlayerSingleton.Get<PlayerProgression>().TotalRoundsStarted = 42;
+		IDictionary[] events = SentEvents(() =>
+		{
+			CoinDooberBehaviour untouchable = CoinPrefab<CoinDooberBehaviour>();
+			untouchable.CanTouch = false;
+			List<GameObject> left = Launch(Shell(new Vector3(-2, -3, 0), CoinPrefab<CoinDooberBehaviour>(), untouchable), 1, 10);
+			List<GameObject> right = Launch(Shell(new Vector3(2, -3, 0), CoinPrefab<CoinDooberBehaviour>()), 1, 20);
+
+			Touch(new Vector3(-2.5f, -1, 0));
+			Assert.True(Flying(left[0]));
+			Assert.False(Flying(left[1]) || Flying(right[0]));
+			Assert.True(PlayerSingleton.Get<SeenFlags>().HasSeen("hasCollectedDoober"));
+			Touch(new Vector3(2, -3, 0));
+			Assert.True(Flying(right[0]));
+			Assert.True(Engine.RunUntil(() => left[0] == null && right[0] == null, 60));
+		});
+
+		Assert.Equal(30, purse.DisplayCoins);
+		Assert.Equal(new[] { "ftue|first_doober_collected|round_00042 ftue" }, events.Select(e => e["event_key"] + " " + ((IDictionary)e["event_data"])["area"]));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void ForcedCollectionAwardsAtOnceAndPachinkoCoinFiresAfterItsDelayThenSnapsAndAwardsOnce()
 	{
 		GameObject coin = Launch(Shell(Vector3.zero, CoinPrefab<CoinDooberBehaviour>()), 1, 10)[0];
@@ -168,63 +191,6 @@ public class DooberTests : EngineTest
 		Assert.Equal(15, purse.DisplayCoins);
 		Engine.Step();
 		Assert.True(pachinko == null);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void BoundsPlaceTheirChildrenAsWallsAlongTheScreenEdges()
-	{
-		GameObject bounds = new GameObject("Bounds", typeof(DooberBoundsController));
-		for (int i = 0; i < 4; i++)
-		{
-			new GameObject("Wall", typeof(BoxCollider2D)).transform.parent = bounds.transform;
-		}
-		Engine.Step();
-
-		float halfWidth = 5f * 640 / 960;
-		Vector3[] positions = { new Vector3(0, 5, 0), new Vector3(0, -5, 0), new Vector3(halfWidth, 0, 0), new Vector3(-halfWidth, 0, 0) };
-		Vector2[] sizes = { new Vector2(2 * halfWidth, 0), new Vector2(2 * halfWidth, 0), new Vector2(0, 10), new Vector2(0, 10) };
-		for (int i = 0; i < 4; i++)
-		{
-			Assert.True(positions[i] == bounds.transform.GetChild(i).position);
-			Assert.True(sizes[i] == ((BoxCollider2D)bounds.transform.GetChild(i).gameObject.collider2D).size);
-		}
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void TouchCollectsTouchableDoobersNearItAndCountsTheFirstPickupOnce()
-	{
-		PlayerSingleton.Get<PlayerProgression>().TotalRoundsStarted = 42;
-		EventQueue queue = new EventQueue { Configuration = new Configuration { AppConfiguration = new AppConfiguration() } };
-		AnalyticsManager analytics = new AnalyticsManager();
-		typeof(AnalyticsManager).GetField("_queue", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(analytics, queue);
-		typeof(AnalyticsManager).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(analytics, new SessionInfo { SessionId = "s" });
-		FieldInfo instance = typeof(AnalyticsManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
-		instance.SetValue(null, analytics);
-		try
-		{
-			CoinDooberBehaviour untouchable = CoinPrefab<CoinDooberBehaviour>();
-			untouchable.CanTouch = false;
-			List<GameObject> left = Launch(Shell(new Vector3(-2, -3, 0), CoinPrefab<CoinDooberBehaviour>(), untouchable), 1, 10);
-			List<GameObject> right = Launch(Shell(new Vector3(2, -3, 0), CoinPrefab<CoinDooberBehaviour>()), 1, 20);
-
-			Touch(new Vector3(-2.5f, -1, 0));
-			Assert.True(Flying(left[0]));
-			Assert.False(Flying(left[1]) || Flying(right[0]));
-			Assert.True(PlayerSingleton.Get<SeenFlags>().HasSeen("hasCollectedDoober"));
-			Touch(new Vector3(2, -3, 0));
-			Assert.True(Flying(right[0]));
-			Assert.True(Engine.RunUntil(() => left[0] == null && right[0] == null, 60));
-			Assert.Equal(30, purse.DisplayCoins);
-		}
-		finally
-		{
-			instance.SetValue(null, null);
-		}
-		var pending = (IEnumerable<EventCollection>)typeof(EventQueue).GetField("_pendingEvents", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(queue);
-		var events = pending.Single().Events.Cast<IDictionary>().Select(e => e["event_key"] + " " + ((IDictionary)e["event_data"])["area"]);
-		Assert.Equal(new[] { "ftue|first_doober_collected|round_00042 ftue" }, events);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -261,6 +227,51 @@ public class DooberTests : EngineTest
 		Assert.All(loud.Concat(muted), doober => Assert.True(Flying(doober)));
 		Assert.All(loud, doober => Assert.Equal(new[] { "collect" }, doober.audio.PlayedClips.Select(clip => clip.name)));
 		Assert.All(muted, doober => Assert.Empty(doober.audio.PlayedClips));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void BoundsPlaceTheirChildrenAsWallsAlongTheScreenEdges()
+	{
+		GameObject bounds = new GameObject("Bounds", typeof(DooberBoundsController));
+		for (int i = 0; i < 4; i++)
+		{
+			new GameObject("Wall", typeof(BoxCollider2D)).transform.parent = bounds.transform;
+		}
+		Engine.Step();
+
+		float halfWidth = 5f * 640 / 960;
+		Vector3[] positions = { new Vector3(0, 5, 0), new Vector3(0, -5, 0), new Vector3(halfWidth, 0, 0), new Vector3(-halfWidth, 0, 0) };
+		Vector2[] sizes = { new Vector2(2 * halfWidth, 0), new Vector2(2 * halfWidth, 0), new Vector2(0, 10), new Vector2(0, 10) };
+		for (int i = 0; i < 4; i++)
+		{
+			Assert.True(positions[i] == bounds.transform.GetChild(i).position);
+			Assert.True(sizes[i] == ((BoxCollider2D)bounds.transform.GetChild(i).gameObject.collider2D).size);
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
+}
+
+public class BoardDooberTests : EngineTest
+{
+	[Fact]
+	public void CoinsLaunchedOnTheStartedBoardAddTheirValueToTheShownCoinsOnArrival()
+	{
+		ZenteNix.Unity.SSAPI.SSAPI.ServerUrl = null;
+		Startup startup = StartScene.Build();
+		Engine.Step();
+		PlayerSingleton.Get<FTUE>().FirstPlayState = new GameState { LevelIndex = 0, BoardState = new BoardState() };
+		Assert.Equal(StartScene.BoardScene, StartScene.RunUntilFirstScreen(startup, 600));
+		Transform board = startup.StateSwitch.transform.Find(StartScene.BoardScene);
+		CoinPurse purse = PlayerSingleton.Get<CoinPurse>();
+		int shown = purse.DisplayCoins;
+
+		DooberReceiver receiver = board.GetComponentInChildren<DooberReceiver>();
+		List<GameObject> coins = board.GetComponentInChildren<DooberLauncher>().LaunchDoobers(DooberMagazineMapping.DooberType.Coin, 10, receiver);
+		coins.ForEach(coin => coin.GetComponent<CoinDooberBehaviour>().Initialize(10));
+		Assert.True(Engine.RunUntil(() => !DooberManagerSingleton.Instance.GetComponent<DooberManager>().hasDoobers(), 300));
+
+		Assert.Equal(shown + 100, purse.DisplayCoins);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

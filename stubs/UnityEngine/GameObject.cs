@@ -49,7 +49,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				for (Transform t = transformValue; t != null; t = t.parentValue)
+				for (Transform t = transformValue; !ReferenceEquals(t, null); t = t.parentValue)
 				{
 					if (!t.gameObjectValue.activeSelfValue || t.gameObjectValue.destroyed)
 					{
