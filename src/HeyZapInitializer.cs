@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +7,7 @@ public class HeyZapInitializer : MonoBehaviour
 {
     public void Initialize()
     {
-        throw new NotImplementedException();
+        HeyzapAds.Start();
+        IncentivizedAdManager.Instance.IncentivizedAdProvider = new HeyzapIncentivizedAdProvider();
     }
 }

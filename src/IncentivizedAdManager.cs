@@ -20,7 +20,31 @@ public class IncentivizedAdManager
         }
     }
 
-    public IIncentivizedAdProvider IncentivizedAdProvider { get; set; }
+    private IIncentivizedAdProvider provider;
+
+    /// <summary>
+    /// The provider's clicks and displays are raised again by the manager, with the manager as sender.
+    /// </summary>
+    public IIncentivizedAdProvider IncentivizedAdProvider
+    {
+        get { return provider; }
+        set
+        {
+            if (provider != null)
+            {
+                provider.AdClicked -= OnProviderAdClicked;
+                provider.AdDisplayed -= OnProviderAdDisplayed;
+            }
+
+            provider = value;
+
+            if (provider != null)
+            {
+                provider.AdClicked += OnProviderAdClicked;
+                provider.AdDisplayed += OnProviderAdDisplayed;
+            }
+        }
+    }
 
     /// <summary>
     /// Raised with AdClickedEventArgs.
@@ -34,12 +58,28 @@ public class IncentivizedAdManager
 
     public bool IsAdAvailable(string location, out string adNetwork)
     {
-        throw new NotImplementedException();
+        return IncentivizedAdProvider.IsAdAvailable(location, out adNetwork);
     }
 
     public void ShowAd(string location)
     {
-        throw new NotImplementedException();
+        IncentivizedAdProvider.ShowAd(location);
+    }
+
+    private void OnProviderAdClicked(object sender, EventArgs e)
+    {
+        if (AdClicked != null)
+        {
+            AdClicked(this, e);
+        }
+    }
+
+    private void OnProviderAdDisplayed(object sender, EventArgs e)
+    {
+        if (AdDisplayed != null)
+        {
+            AdDisplayed(this, e);
+        }
     }
 
     public class AdClickedEventArgs : EventArgs

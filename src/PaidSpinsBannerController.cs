@@ -1,15 +1,17 @@
-using System;
 using UnityEngine;
 
+/// <summary>
+/// The banner that offers more spins; it is on screen only while shown.
+/// </summary>
 public class PaidSpinsBannerController : MonoBehaviour
 {
     public void ShowBanner()
     {
-        throw new NotImplementedException();
+        gameObject.SetActive(true);
     }
 
     public void HideBanner()
     {
-        throw new NotImplementedException();
+        gameObject.SetActive(false);
     }
 }

@@ -7,37 +7,69 @@ using UnityEngine;
 /// </summary>
 public class SpinButtonContainer : MonoBehaviour
 {
-    protected bool Interactive { get; private set; }
+    private bool interactive;
+    private bool shown;
 
-    protected bool Shown { get; private set; }
+    /// <summary>
+    /// Told true when the W2E offer earned its spins, false when it failed or was cancelled.
+    /// </summary>
+    public Action<bool> W2ECompleted { get; set; }
+
+    public bool Interactive
+    {
+        get { return interactive; }
+        set
+        {
+            interactive = value;
+            UpdateButtonsInteractivity();
+        }
+    }
+
+    public bool Shown
+    {
+        get { return shown; }
+        set
+        {
+            shown = value;
+            UpdateButtonsInteractivity();
+        }
+    }
 
     public virtual void OnBecomeActiveState()
     {
-        throw new NotImplementedException();
     }
 
     public virtual void OnBecomeInactiveState()
     {
-        throw new NotImplementedException();
+    }
+
+    private void Start()
+    {
+        Initialize();
     }
 
     protected virtual void Initialize()
     {
-        throw new NotImplementedException();
+        UpdateButtonsInteractivity();
     }
 
     protected virtual void UpdateButtonsInteractivity()
     {
-        throw new NotImplementedException();
     }
 
     protected void W2ESucceeded()
     {
-        throw new NotImplementedException();
+        if (W2ECompleted != null)
+        {
+            W2ECompleted(true);
+        }
     }
 
     protected void W2EFailed()
     {
-        throw new NotImplementedException();
+        if (W2ECompleted != null)
+        {
+            W2ECompleted(false);
+        }
     }
 }

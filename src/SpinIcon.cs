@@ -28,8 +28,7 @@ public class SpinIcon : MonoBehaviour
 
 	public void Use(bool immediate = false)
 	{
-		// In the animated path both state objects stay off once the clip ends, because UsedState
-		// is never switched back on there.
+		// UsedState stays off while the use clip plays, and comes on when it ends.
 		UsedState.SetActive(false);
 
 		if (immediate)
@@ -55,5 +54,6 @@ public class SpinIcon : MonoBehaviour
 		animation.PlayClip(UseAnimation);
 		yield return StartCoroutine(CustomYields.WaitForAnimation(animation, UseAnimation.name));
 		UnusedState.SetActive(false);
+		UsedState.SetActive(true);
 	}
 }
