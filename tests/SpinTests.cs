@@ -199,4 +199,101 @@ public class SpinTests : EngineTest
 			yield return null;
 		}
 	}
+
+	private readonly List<string> outcomes = new List<string>();
+
+	private W2EButtonContainer W2E()
+	{
+		new GameObject("Camera", typeof(Camera)).tag = "MainCamera";
+		W2EButtonContainer container = new GameObject("W2E").AddComponent<W2EButtonContainer>();
+		container.Banner = new GameObject("Banner").AddComponent<PaidSpinsBannerController>();
+		container.W2EButton = Touchable("Watch", -2f);
+		container.CancelButton = Touchable("Cancel", 2f);
+		container.W2ELocation = "out_of_spins";
+		container.W2ECompleted = succeeded => outcomes.Add(succeeded ? "earned" : "failed");
+		container.Interactive = container.Shown = true;
+		return container;
+	}
+
+	private static void Click(float x)
+	{
+		Pointer(x, true);
+		Pointer(x, false);
+	}
+
+	[Fact]
+	public void W2EButtonEarnsSpinsWhenTheAdIsShownAndFailsWithoutAnAdOrOnCancel()
+	{
+		new GameObject("Ads").AddComponent<HeyZapInitializer>().Initialize();
+		W2E();
+
+		Click(-2f);
+		Click(-2f);
+		Click(2f);
+
+		Assert.Equal(new[] { "failed", "earned", "failed" }, outcomes);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void W2EButtonsTakeInputOnlyWhileInteractiveAndShownAndTheBannerFollowsTheActiveState()
+	{
+		IncentivizedAdManager.Instance.IncentivizedAdProvider = new NullIncentivizedAdProvider();
+		W2EButtonContainer container = W2E();
+		container.OnBecomeInactiveState();
+		Assert.False(container.Banner.gameObject.activeSelf);
+		container.OnBecomeActiveState();
+		Assert.True(container.Banner.gameObject.activeSelf);
+
+		container.Shown = false;
+		Click(-2f);
+		container.Shown = true;
+		container.Interactive = false;
+		Click(2f);
+		Assert.Empty(outcomes);
+		container.Interactive = true;
+		Click(-2f);
+		Assert.Equal(new[] { "failed" }, outcomes);
+	}
+
+	/// <summary>An ad network whose ads are clicked and then cut short.</summary>
+	private class SkippedAdProvider : IIncentivizedAdProvider
+	{
+		public event System.EventHandler AdClicked;
+		public event System.EventHandler AdDisplayed;
+
+		public bool IsAdAvailable(string location, out string adNetwork)
+		{
+			adNetwork = "skipper";
+			return true;
+		}
+
+		public void ShowAd(string location)
+		{
+			AdClicked(this, new IncentivizedAdManager.AdClickedEventArgs { Network = "skipper" });
+			AdDisplayed(this, new IncentivizedAdManager.AdDisplayedEventArgs { Success = false, Network = "skipper" });
+		}
+	}
+
+	[Fact]
+	public void AdManagerRaisesItsProvidersClicksAndDisplaysAsItsOwnAndAnUnwatchedAdFails()
+	{
+		IncentivizedAdManager manager = IncentivizedAdManager.Instance;
+		manager.IncentivizedAdProvider = new SkippedAdProvider();
+		List<object> senders = new List<object>();
+		System.EventHandler record = (sender, e) => senders.Add(sender);
+		manager.AdClicked += record;
+		manager.AdDisplayed += record;
+		W2E();
+
+		Click(-2f);
+		Click(-2f);
+		manager.AdClicked -= record;
+		manager.AdDisplayed -= record;
+
+		Assert.Equal(new[] { "failed", "failed" }, outcomes);
+		Assert.Equal(4, senders.Count);
+		Assert.All(senders, sender => Assert.Same(manager, sender));
+		Assert.Empty(Engine.Exceptions);
+	}
 }
