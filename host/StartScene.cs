@@ -43,6 +43,7 @@ public static class StartScene
         startup.SceneLoader = root.AddComponent<AdditiveSceneLoader>();
         startup.SceneLoader.Scenes = new[] { CardSelectorScene, BoardScene };
         startup.ConfigIgnores = new string[0];
+        startup.Heyzap = root.AddComponent<HeyZapInitializer>();
         root.AddComponent<TestGameServicesPlatform>();
 
         GameObject switchObject = new GameObject("GameStateSwitch");

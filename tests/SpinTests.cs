@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using ZenteNix.Unity.SSAPI;
 
 public class SpinTests : EngineTest
 {
@@ -294,6 +296,28 @@ public class SpinTests : EngineTest
 		Assert.Equal(new[] { "failed", "failed" }, outcomes);
 		Assert.Equal(4, senders.Count);
 		Assert.All(senders, sender => Assert.Same(manager, sender));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void StartInstallsHeyzapUnlessConfigTurnsItOff()
+	{
+		Directory.CreateDirectory(DataPath);
+		string config = Path.Combine(DataPath, "config.json");
+		List<string> providers = new List<string>();
+		using (SSAPIServer server = new SSAPIServer(SSAPIServer.FreeLoopbackUrl(), config, Path.Combine(DataPath, "writelog.txt")))
+		{
+			SSAPI.ServerUrl = server.Url;
+			foreach (string enabled in new[] { "true", "false" })
+			{
+				File.WriteAllText(config, "{\"Heyzap.Enabled\": \"" + enabled + "\"}");
+				IncentivizedAdManager.Instance.IncentivizedAdProvider = null;
+				Engine.Reset();
+				StartScene.RunUntilFirstScreen(StartScene.Build(), 600);
+				providers.Add(IncentivizedAdManager.Instance.IncentivizedAdProvider.GetType().Name);
+			}
+		}
+		Assert.Equal(new[] { "HeyzapIncentivizedAdProvider", "NullIncentivizedAdProvider" }, providers);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
