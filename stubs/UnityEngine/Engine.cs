@@ -54,9 +54,14 @@ namespace UnityEngine
 		/// <summary>Forgets every object, scene and resource and puts time and input back to their start; PlayerPrefs are read again from the file.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject gameObject in gameObjects)
+			// Everything is unloaded as Unity unloads a scene, so OnDisable and OnDestroy undo what
+			// the objects hooked into static events.
+			foreach (GameObject gameObject in gameObjects.ToArray())
 			{
-				gameObject.destroyed = true;
+				if (ReferenceEquals(gameObject.transform.parent, null))
+				{
+					DestroyNow(gameObject);
+				}
 			}
 			gameObjects.Clear();
 			components.Clear();
