@@ -17,22 +17,25 @@ namespace ZenteNix.GameServices
 		#region IPlatformCloudDataStore implementation
 		
 		public string GetString(string key, string defaultValue) {
-			throw new NotImplementedException();
+			AGSSyncableString value = DataMap.GetLatestString(key);
+			return value.IsSet() ? value.GetValue() : defaultValue;
 		}
 		public void SetString(string key, string value) {
-			throw new NotImplementedException();
+			DataMap.GetLatestString(key).Set(value);
 		}
 		public int GetInt(string key, int defaultValue) {
-			throw new NotImplementedException();
+			AGSSyncableNumber value = DataMap.GetLatestNumber(key);
+			return value.IsSet() ? value.AsInt() : defaultValue;
 		}
 		public void SetInt(string key, int value) {
-			throw new NotImplementedException();
+			DataMap.GetLatestNumber(key).Set(value);
 		}
 		public float GetFloat(string key, float defaultValue) {
-			throw new NotImplementedException();
+			AGSSyncableNumber value = DataMap.GetLatestNumber(key);
+			return value.IsSet() ? value.AsFloat() : defaultValue;
 		}
 		public void SetFloat(string key, float value) {
-			throw new NotImplementedException();
+			DataMap.GetLatestNumber(key).Set(value);
 		}
 		
 		#endregion

@@ -20,8 +20,14 @@ namespace ZenteNix.GameServices
 		public Entry[] Entries;
 		
 		
+		/// <summary>
+		/// A name with no entry is already the platform's id and comes back as it is.
+		/// </summary>
 		public string GetAlias(string name) {
-			throw new NotImplementedException();
+			foreach (Entry entry in Entries) {
+				if (entry.Name == name) return entry.ResourceId;
+			}
+			return name;
 		}
 	}
 }

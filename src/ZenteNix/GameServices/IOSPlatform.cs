@@ -78,9 +78,10 @@ namespace ZenteNix.GameServices
 				CloudDataStore = dataStore;
 				
 				dataStore.Initialized += OnDataStoreInitialized;
+				dataStore.CloudDataChanged += (sender, e) => CloudDataChanged(this, e);
 				dataStore.Initialize();
 			}
-			else Initialized(this, EventArgs.Empty);
+			else Initialized(this, new GameServicesInitializedEventArgs() { Succeeded = false });
 		}
 		
 		private void OnDataStoreInitialized(object sender, EventArgs e) {
