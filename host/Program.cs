@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using ZenteNix.GameServices;
 
 /// <summary>
 /// The start: builds the first scene and steps frames until the first screen after the splash has
@@ -23,6 +24,14 @@ public static class Program
         Console.WriteLine(screen != null ? "Screen in: " + screen : "No screen came in after the splash.");
         DateTime installed = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(PlayerSingleton.Get<PlayerStatistics>().InstallDateUnix);
         Console.WriteLine("Player: " + PlayerSingleton.Get<CoinPurse>().Coins + " coins, installed " + installed.ToString("u"));
+        IGameServicesPlatform services = GameServices.Instance.Platform;
+        Console.WriteLine("Game services: " + services.GetType().Name + (services.Ready ? ", signed in" : ", not signed in"));
+        // Counts the starts in the cloud save, so a second run shows what the first wrote.
+        if (services.CloudDataStore != null)
+        {
+            services.CloudDataStore.SetInt("Starts", services.CloudDataStore.GetInt("Starts", 0) + 1);
+            Console.WriteLine("Cloud save: Starts = " + services.CloudDataStore.GetInt("Starts", 0));
+        }
         Console.Write(Engine.PrintHierarchy());
         return screen != null ? 0 : 1;
     }

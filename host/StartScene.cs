@@ -1,5 +1,6 @@
 using UnityEngine;
 using ZenteNix.Analytics;
+using ZenteNix.GameServices;
 
 /// <summary>
 /// Builds what the game's first scene holds and registers the screens' scenes, with their
@@ -17,6 +18,12 @@ public static class StartScene
         Engine.RegisterScene(SplashScene, BuildSplash);
         Engine.RegisterScene(CardSelectorScene, () => Screen(CardSelectorScene, null, null));
         Engine.RegisterScene(BoardScene, () => Screen(BoardScene, new AnimationClip("BoardIn", 0.5f), new AnimationClip("BoardOut", 0.3f)));
+        foreach (string aliases in new[] { "GameServices/GooglePlayAliases", "GameServices/ITunesAliases" })
+        {
+            GameServicesAliasStore aliasStore = ScriptableObject.CreateInstance<GameServicesAliasStore>();
+            aliasStore.Entries = new GameServicesAliasStore.Entry[0];
+            Engine.RegisterResource(aliases, aliasStore);
+        }
 
         GameObject store = Inactive("Store");
         store.AddComponent<SolitaireSlotsStoreSingleton>();
@@ -43,7 +50,11 @@ public static class StartScene
         startup.SceneLoader = root.AddComponent<AdditiveSceneLoader>();
         startup.SceneLoader.Scenes = new[] { CardSelectorScene, BoardScene };
         startup.ConfigIgnores = new string[0];
-        root.AddComponent<TestGameServicesPlatform>();
+        // The desktop build plays with the test platform; a device's build starts the device's.
+        if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
+        {
+            root.AddComponent<TestGameServicesPlatform>();
+        }
 
         GameObject switchObject = new GameObject("GameStateSwitch");
         switchObject.transform.parent = root.transform;

@@ -1,5 +1,7 @@
 using System;
 
+using UnityEngine;
+
 
 namespace ZenteNix.GameServices
 {
@@ -36,12 +38,33 @@ namespace ZenteNix.GameServices
 		}
 		
 		/// <summary>
-		/// Starts the platform that is set; its Initialized is raised again from here.
+		/// Starts the platform that is set, or else the device's; its Initialized is raised again
+		/// from here.
 		/// </summary>
 		public void Initialize() {
+			if (Platform == null) {
+				Platform = DevicePlatform();
+			}
 			Platform.Initialized -= OnPlatformInitialized;
 			Platform.Initialized += OnPlatformInitialized;
 			Platform.Initialize();
+		}
+		
+		/// <summary>
+		/// Game Center on iOS; on Android, GameCircle on Amazon's devices and Google Play on the
+		/// others; no services elsewhere.
+		/// </summary>
+		private static IGameServicesPlatform DevicePlatform() {
+			if (Application.platform == RuntimePlatform.IPhonePlayer) {
+				return new IOSPlatform();
+			}
+			if (Application.platform == RuntimePlatform.Android) {
+				if (SystemInfo.deviceModel.StartsWith("Amazon")) {
+					return new AmazonPlatform();
+				}
+				return new GooglePlayPlatform();
+			}
+			return new NullGameServicesPlatform();
 		}
 		
 		private void OnPlatformInitialized(object sender, EventArgs e) {
