@@ -1,5 +1,6 @@
 using UnityEngine;
 using ZenteNix.Analytics;
+using ZenteNix.GameServices;
 
 /// <summary>
 /// Builds what the game's first scene holds and registers the screens' scenes, with their
@@ -18,6 +19,12 @@ public static class StartScene
         Engine.RegisterScene(CardSelectorScene, () => Screen(CardSelectorScene, null, null));
         Engine.RegisterScene(BoardScene, () => Screen(BoardScene, new AnimationClip("BoardIn", 0.5f), new AnimationClip("BoardOut", 0.3f), BoardDoobers));
         Engine.DefineLayer("FlyingDoober", 8);
+        foreach (string aliases in new[] { "GameServices/GooglePlayAliases", "GameServices/ITunesAliases" })
+        {
+            GameServicesAliasStore aliasStore = ScriptableObject.CreateInstance<GameServicesAliasStore>();
+            aliasStore.Entries = new GameServicesAliasStore.Entry[0];
+            Engine.RegisterResource(aliases, aliasStore);
+        }
 
         GameObject camera = new GameObject("Main Camera", typeof(Camera));
         camera.tag = "MainCamera";
@@ -51,7 +58,11 @@ public static class StartScene
         startup.SceneLoader.Scenes = new[] { CardSelectorScene, BoardScene };
         startup.ConfigIgnores = new string[0];
         startup.Heyzap = root.AddComponent<HeyZapInitializer>();
-        root.AddComponent<TestGameServicesPlatform>();
+        // The desktop build plays with the test platform; a device's build starts the device's.
+        if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
+        {
+            root.AddComponent<TestGameServicesPlatform>();
+        }
 
         GameObject switchObject = new GameObject("GameStateSwitch");
         switchObject.transform.parent = root.transform;
