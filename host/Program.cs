@@ -26,12 +26,6 @@ public static class Program
         Console.WriteLine("Player: " + PlayerSingleton.Get<CoinPurse>().Coins + " coins, installed " + installed.ToString("u"));
         IGameServicesPlatform services = GameServices.Instance.Platform;
         Console.WriteLine("Game services: " + services.GetType().Name + (services.Ready ? ", signed in" : ", not signed in"));
-        // Counts the starts in the cloud save, so a second run shows what the first wrote.
-        if (services.CloudDataStore != null)
-        {
-            services.CloudDataStore.SetInt("Starts", services.CloudDataStore.GetInt("Starts", 0) + 1);
-            Console.WriteLine("Cloud save: Starts = " + services.CloudDataStore.GetInt("Starts", 0));
-        }
         Console.Write(Engine.PrintHierarchy());
         return screen != null ? 0 : 1;
     }
