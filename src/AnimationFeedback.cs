@@ -1,8 +1,9 @@
-using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Feedback that plays an animation; the host runs its coroutines.
+/// Feedback that plays an animation's default clip and completes when it ends; the host runs its
+/// coroutines. Without an animation there is nothing to play, so it completes at once.
 /// </summary>
 public class AnimationFeedback : IFeedback
 {
@@ -19,21 +20,35 @@ public class AnimationFeedback : IFeedback
 
     public bool BlocksSpin
     {
-        get { throw new NotImplementedException(); }
+        get { return false; }
     }
 
     public void ShowFeedback()
     {
-        throw new NotImplementedException();
+        Complete = animation == null;
+        if (!Complete)
+        {
+            animation.Play();
+            coroutineHost.StartCoroutine(CompleteWhenPlayed());
+        }
     }
 
     public void HideFeedback(bool immediate = false)
     {
-        throw new NotImplementedException();
+        if (immediate && animation != null)
+        {
+            animation.Stop();
+        }
     }
 
     public IFeedback Clone()
     {
-        throw new NotImplementedException();
+        return new AnimationFeedback(animation, coroutineHost);
+    }
+
+    private IEnumerator CompleteWhenPlayed()
+    {
+        yield return coroutineHost.StartCoroutine(CustomYields.WaitForAnimation(animation));
+        Complete = true;
     }
 }

@@ -1,42 +1,48 @@
-using System;
+using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
-/// Several feedbacks that show, hide and complete as one.
+/// Several feedbacks that show, hide and complete as one: complete when all are, blocking spins
+/// when any does.
 /// </summary>
 public class InGameFeedbackSet : IFeedback
 {
+    private readonly List<IFeedback> feedbacks = new List<IFeedback>();
+
     public InGameFeedbackSet()
     {
     }
 
     public void Add(IFeedback feedback)
     {
-        throw new NotImplementedException();
+        feedbacks.Add(feedback);
     }
 
     public bool Complete
     {
-        get { throw new NotImplementedException(); }
-        set { throw new NotImplementedException(); }
+        get { return feedbacks.All(feedback => feedback.Complete); }
+        set { feedbacks.ForEach(feedback => feedback.Complete = value); }
     }
 
     public bool BlocksSpin
     {
-        get { throw new NotImplementedException(); }
+        get { return feedbacks.Any(feedback => feedback.BlocksSpin); }
     }
 
     public void ShowFeedback()
     {
-        throw new NotImplementedException();
+        feedbacks.ForEach(feedback => feedback.ShowFeedback());
     }
 
     public void HideFeedback(bool immediate = false)
     {
-        throw new NotImplementedException();
+        feedbacks.ForEach(feedback => feedback.HideFeedback(immediate));
     }
 
     public IFeedback Clone()
     {
-        throw new NotImplementedException();
+        InGameFeedbackSet clone = new InGameFeedbackSet();
+        feedbacks.ForEach(feedback => clone.Add(feedback.Clone()));
+        return clone;
     }
 }

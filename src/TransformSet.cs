@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -12,11 +11,24 @@ public class TransformSet
 
     public TransformSet(Transform transform, bool local)
     {
-        throw new NotImplementedException();
+        position = local ? transform.localPosition : transform.position;
+        rotation = local ? transform.localRotation : transform.rotation;
+        scale = local ? transform.localScale : transform.lossyScale;
     }
 
     public void ApplyTo(Transform transform, bool local)
     {
-        throw new NotImplementedException();
+        if (local)
+        {
+            transform.localPosition = position;
+            transform.localRotation = rotation;
+            transform.localScale = scale;
+            return;
+        }
+        transform.position = position;
+        transform.rotation = rotation;
+        // A world scale can only be set through the local one, relative to the parent's.
+        Vector3 parentScale = transform.parent != null ? transform.parent.lossyScale : Vector3.one;
+        transform.localScale = new Vector3(scale.x / parentScale.x, scale.y / parentScale.y, scale.z / parentScale.z);
     }
 }
