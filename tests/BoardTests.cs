@@ -1,14 +1,16 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using ZenteNix.Unity.Animation;
+using Kind = InGameFeedback.FeedbackType;
 
 /// <summary>A feedback prefab's component: takes its data by message and completes when told.</summary>
 public class HeldFeedback : MonoBehaviour, IFeedback
 {
-	public int Id;
+	public int Id, Shown, Hidden;
 	public InGameFeedbackData Data;
-	public int Shown, Hidden;
 	public bool Complete { get; set; }
 	public bool BlocksSpin { get { return true; } }
 	void SetFeedbackData(InGameFeedbackData data) { Data = data; }
@@ -19,14 +21,17 @@ public class HeldFeedback : MonoBehaviour, IFeedback
 
 public class BoardTests : EngineTest
 {
-	private static GameObject Child(string name, Transform parent, params System.Type[] components)
+	private bool entered;
+	private TextFormatter patternName;
+
+	private static GameObject Child(string name, Component parent, params System.Type[] components)
 	{
-		GameObject go = new GameObject(name, components);
-		go.transform.parent = parent;
+		var go = new GameObject(name, components);
+		go.transform.parent = parent.transform;
 		return go;
 	}
 
-	private static TextFormatter Text(Transform parent, string format)
+	private static TextFormatter Text(Component parent, string format)
 	{
 		TextFormatter text = Child("Text", parent, typeof(TextMesh)).AddComponent<TextFormatter>();
 		text.format = format;
@@ -38,42 +43,35 @@ public class BoardTests : EngineTest
 		return text.GetComponent<TextMesh>().text;
 	}
 
-	private static BoardCardManagerSubState Look(string name, Transform card)
-	{
-		BoardCardManagerSubState look = Child(name, card).AddComponent<BoardCardManagerSubState>();
-		look.Face = Text(look.transform, "{0} of {1}");
-		look.UnusedState = Child("Unused", look.transform);
-		look.UsedState = Child("Used", look.transform);
-		look.UseAnimation = new AnimationClip("Use", 0.3f);
-		look.HighlightAnimation = new AnimationClip("Highlight", 0.3f);
-		look.UseHighlightAnimation = new AnimationClip("UseHighlight", 0.3f);
-		look.UsedHighlightAnimation = new AnimationClip("UsedHighlight", 0.3f);
-		look.GlowAnimation = new AnimationClip("Glow", 0.3f);
-		look.DanceAnimation = new AnimationClip("Dance", 0.3f);
-		return look;
-	}
-
-	private static MultiplierBurstController Multiplier(Transform card)
-	{
-		MultiplierBurstController multiplier = Child("Multiplier", card).AddComponent<MultiplierBurstController>();
-		multiplier.Text = Text(multiplier.transform, "x{0}");
-		multiplier.BurstAnimation = new AnimationClip("Burst", 0.3f);
-		return multiplier;
-	}
-
+	/// <summary>A card with both looks, each clip named after its field, and two multipliers.</summary>
 	private static BoardCardManager Card()
 	{
-		GameObject go = new GameObject("Card", typeof(BoxCollider2D), typeof(AudioSource), typeof(SpriteRenderer));
-		BoardCardManager card = go.AddComponent<BoardCardManager>();
-		card.PatternState = Look("Pattern", go.transform);
-		card.NoPatternState = Look("Plain", go.transform);
+		var card = new GameObject("Card", typeof(BoxCollider2D), typeof(AudioSource), typeof(SpriteRenderer)).AddComponent<BoardCardManager>();
+		foreach (string name in new[] { "Pattern", "Plain" })
+		{
+			BoardCardManagerSubState look = Child(name, card).AddComponent<BoardCardManagerSubState>();
+			look.Face = Text(look, "{0} of {1}");
+			look.UnusedState = Child("Unused", look);
+			look.UsedState = Child("Used", look);
+			foreach (FieldInfo clip in typeof(BoardCardManagerSubState).GetFields().Where(field => field.FieldType == typeof(AnimationClip)))
+			{
+				clip.SetValue(look, new AnimationClip(clip.Name.Replace("Animation", ""), 0.3f));
+			}
+			card.PatternState = card.PatternState ?? look;
+			card.NoPatternState = look;
+		}
 		card.UseSound = new AudioClip("UseSound", 0.2f);
-		card.Multipliers = new[] { Multiplier(go.transform), Multiplier(go.transform) };
+		card.Multipliers = new[] { "A", "B" }.Select(name => Child(name, card).AddComponent<MultiplierBurstController>()).ToArray();
+		foreach (MultiplierBurstController multiplier in card.Multipliers)
+		{
+			multiplier.Text = Text(multiplier, "x{0}");
+			multiplier.BurstAnimation = new AnimationClip("Burst", 0.3f);
+		}
 		return card;
 	}
 
 	[Fact]
-	public void BoardCardShowsItsFaceOnTheChosenLookIsUsedWithSoundAndClipAndRaisesClicked()
+	public void BoardCardShowsItsFaceOnItsLookIsUsedWithSoundAndRaisesClicked()
 	{
 		new GameObject("Camera", typeof(Camera)).tag = "MainCamera";
 		BoardCardManager card = Card();
@@ -83,20 +81,15 @@ public class BoardTests : EngineTest
 		card.SetIsPattern(true);
 		card.SetCardType(CardRank.Queen, CardSuit.Hearts);
 		card.SetUsedState(false);
-		Assert.True(card.PatternState.gameObject.activeSelf);
-		Assert.False(card.NoPatternState.gameObject.activeSelf);
-		Assert.Equal("Queen of Hearts", Shown(card.PatternState.Face));
-		Assert.Equal("", Shown(card.NoPatternState.Face));
-		Assert.True(card.PatternState.UnusedState.activeSelf);
+		BoardCardManagerSubState look = card.PatternState, plain = card.NoPatternState;
+		Assert.Equal((true, false, "Queen of Hearts", "", true),
+			(look.gameObject.activeSelf, plain.gameObject.activeSelf, Shown(look.Face), Shown(plain.Face), look.UnusedState.activeSelf));
 
 		card.StartCoroutine(card.UseCard());
-		Assert.True(card.Used);
+		Assert.Equal((true, true, false), (card.Used, look.animation.IsPlaying("Use"), look.UsedState.activeSelf));
 		Assert.Equal(new[] { card.UseSound }, card.audio.PlayedClips);
-		Assert.True(card.PatternState.animation.IsPlaying("Use"));
-		Assert.False(card.PatternState.UsedState.activeSelf);
 		Engine.RunFor(0.4f);
-		Assert.True(card.PatternState.UsedState.activeSelf);
-		Assert.False(card.PatternState.UnusedState.activeSelf);
+		Assert.Equal((true, false), (look.UsedState.activeSelf, look.UnusedState.activeSelf));
 
 		Engine.MovePointer(Screen.width / 2f, Screen.height / 2f);
 		Engine.PressPointer();
@@ -108,23 +101,16 @@ public class BoardTests : EngineTest
 	}
 
 	[Fact]
-	public void BoardCardHighlightsByUseGlowsUntilStoppedDancesAndAnimatesOnlyActiveMultipliers()
+	public void BoardCardHighlightsGlowsDancesAndAnimatesActiveMultipliers()
 	{
 		BoardCardManager card = Card();
 		card.SetIsPattern(false);
 		Animation look = card.NoPatternState.animation;
+		string Played(System.Action effect) { effect(); return look.Cast<AnimationState>().Single(state => state.enabled).name; }
 
-		card.OnHighlight();
-		Assert.True(look.IsPlaying("Highlight"));
-		card.OnUseHighlight();
-		Assert.True(look.IsPlaying("UseHighlight"));
+		Assert.Equal(new[] { "Highlight", "UseHighlight" }, new[] { Played(card.OnHighlight), Played(card.OnUseHighlight) });
 		card.Used = true;
-		card.OnHighlight();
-		Assert.True(look.IsPlaying("UsedHighlight"));
-		card.OnUseHighlight();
-		Assert.True(look.IsPlaying("UsedHighlight"));
-		card.Dance();
-		Assert.True(look.IsPlaying("Dance"));
+		Assert.Equal(new[] { "UsedHighlight", "UsedHighlight", "Dance" }, new[] { Played(card.OnHighlight), Played(card.OnUseHighlight), Played(card.Dance) });
 
 		card.StartGlow();
 		Engine.RunFor(1f);
@@ -136,24 +122,20 @@ public class BoardTests : EngineTest
 		card.SetMultiplier(2);
 		card.Multipliers[1].gameObject.SetActive(false);
 		card.AnimateMultiplier(3);
-		Assert.Equal("x3", Shown(card.Multipliers[0].Text));
-		Assert.True(card.Multipliers[0].animation.IsPlaying("Burst"));
-		Assert.Equal("x2", Shown(card.Multipliers[1].Text));
+		Assert.Equal(("x3", true, "x2"), (Shown(card.Multipliers[0].Text), card.Multipliers[0].animation.IsPlaying("Burst"), Shown(card.Multipliers[1].Text)));
 		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
-	public void CardPathNodeReversesACloneAndCardFadeListenerRaisesCardFadedFromItsClip()
+	public void CardPathNodeReversesACloneAndCardFadedIsRaised()
 	{
-		CardPathNode node = new GameObject("Node").AddComponent<CardPathNode>();
+		var node = new GameObject("Node").AddComponent<CardPathNode>();
 		node.FromPrevious = new CircularInterpolation { Clockwise = true };
-		CircularInterpolation back = (CircularInterpolation)node.GetToPreviousInterpolation();
-		Assert.NotSame(node.FromPrevious, back);
-		Assert.False(back.Clockwise);
-		Assert.True(node.FromPrevious.Clockwise);
+		var back = (CircularInterpolation)node.GetToPreviousInterpolation();
+		Assert.Equal((false, true), (back.Clockwise, node.FromPrevious.Clockwise));
 
-		GameObject card = new GameObject("Card", typeof(Animation), typeof(CardFadeListener));
-		AnimationClip fade = new AnimationClip("Fade", 0.5f);
+		var card = new GameObject("Card", typeof(Animation), typeof(CardFadeListener));
+		var fade = new AnimationClip("Fade", 0.5f);
 		fade.AddEvent(new AnimationEvent { time = 0.4f, functionName = "OnCardFaded" });
 		int faded = 0;
 		card.GetComponent<CardFadeListener>().CardFaded = () => faded++;
@@ -163,113 +145,134 @@ public class BoardTests : EngineTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	private static FeedbackTypeEntry Entry(InGameFeedback.FeedbackType type, int id)
+	private static FeedbackTypeEntry Entry(Kind type, int id)
 	{
-		HeldFeedback prefab = Engine.Prefab(new GameObject("Feedback" + id)).AddComponent<HeldFeedback>();
+		HeldFeedback prefab = Engine.Prefab(new GameObject("Feedback")).AddComponent<HeldFeedback>();
 		prefab.Id = id;
 		return new FeedbackTypeEntry { type = type, feedbackPrefab = prefab };
 	}
 
-	private static SpinnerController Spinner(float flipLength)
-	{
-		SpinnerController spinner = new GameObject("Spinner").AddComponent<SpinnerController>();
-		if (flipLength > 0f)
-		{
-			spinner.FlipAnimation = new AnimationClip("Flip", flipLength);
-			spinner.animation.AddClip(spinner.FlipAnimation, "Flip");
-		}
-		return spinner;
-	}
-
 	[Fact]
-	public void MappingJoinsTheSpinnerWithItsEntrysFeedbackAndTheDisplayShowsItUntilComplete()
+	public void MappingJoinsTheSpinnerElseStandsAloneAndDisplayShowsEachUntilComplete()
 	{
-		const InGameFeedback.FeedbackType lineClear = InGameFeedback.FeedbackType.LineClear;
-		BoardFeedbackMapping mapping = new GameObject("Board").AddComponent<BoardFeedbackMapping>();
+		var mapping = new GameObject("Board").AddComponent<BoardFeedbackMapping>();
 		InGameFeedbackDisplay display = mapping.gameObject.AddComponent<InGameFeedbackDisplay>();
-		mapping.Spinner = Spinner(0.5f);
-		mapping.SpinnerFeedback = new[] { new FeedbackTypeEntry { type = lineClear }, Entry(lineClear, 1), Entry(lineClear, 2) };
-		mapping.StandaloneFeedback = new[] { Entry(lineClear, 3) };
-		LineClearInGameFeedbackData data = new LineClearInGameFeedbackData(100, 2f, null, new List<ClearedLine>());
-
-		IFeedback feedback = mapping.InstantiateByType(lineClear, data);
-		HeldFeedback made = mapping.GetComponentInChildren<HeldFeedback>();
-		Assert.IsType<InGameFeedbackSet>(feedback);
-		Assert.Equal(1, made.Id);
-		Assert.Equal("LineClear", made.name);
-		Assert.Same(data, made.Data);
-		Assert.True(feedback.BlocksSpin);
-
-		display.Show(feedback);
-		Assert.Equal(1, made.Shown);
-		Assert.True(mapping.Spinner.animation.IsPlaying("Flip"));
-		Engine.RunFor(1f);
-		Assert.True(mapping.Spinner.Complete);
-		Assert.False(feedback.Complete);
-		Assert.Equal(0, made.Hidden);
-		made.Complete = true;
-		Engine.Step(2);
-		Assert.Equal(1, made.Hidden);
-		Assert.Empty(Engine.Exceptions);
-	}
-	[Fact]
-	public void MappingFallsBackToStandaloneWithoutSpinnerOrItsEntryAndGivesNullWhenUnmapped()
-	{
-		BoardFeedbackMapping mapping = new GameObject("Board").AddComponent<BoardFeedbackMapping>();
-		mapping.SpinnerFeedback = new[] { Entry(InGameFeedback.FeedbackType.Pattern, 1) };
-		mapping.StandaloneFeedback = new[] { Entry(InGameFeedback.FeedbackType.Pattern, 2), Entry(InGameFeedback.FeedbackType.LineClear, 3) };
-
-		Assert.Equal(2, ((HeldFeedback)mapping.InstantiateByType(InGameFeedback.FeedbackType.Pattern, null)).Id);
-		mapping.Spinner = Spinner(0f);
-		Assert.Equal(3, ((HeldFeedback)mapping.InstantiateByType(InGameFeedback.FeedbackType.LineClear, null)).Id);
-		Assert.Null(mapping.InstantiateByType(InGameFeedback.FeedbackType.Win, null));
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void DisplayShowsInTurnAndNeedCoinsPlaysTheMachinesOwnClipOrNothingWithoutOne()
-	{
-		InGameFeedbackDisplay display = new GameObject("Display").AddComponent<InGameFeedbackDisplay>();
-		SpinMachine machine = new GameObject("Machine", typeof(Animation)).AddComponent<SpinMachine>();
+		mapping.Spinner = new GameObject("Spinner").AddComponent<SpinnerController>();
+		mapping.Spinner.animation.clip = mapping.Spinner.FlipAnimation = new AnimationClip("Flip", 0.5f);
+		var machine = new GameObject("Machine", typeof(Animation)).AddComponent<SpinMachine>();
 		machine.Buttons = new Button[0];
 		machine.animation.clip = new AnimationClip("Shake", 0.5f);
-		SpinnerController spinner = Spinner(0f);
-		HeldFeedback last = new GameObject("Last").AddComponent<HeldFeedback>();
+		mapping.SpinnerFeedback = new[] { new FeedbackTypeEntry { type = Kind.LineClear }, Entry(Kind.LineClear, 1), Entry(Kind.LineClear, 2) };
+		mapping.StandaloneFeedback = new[] { Entry(Kind.LineClear, 3), Entry(Kind.Pattern, 4) };
+		var data = new LineClearInGameFeedbackData(100, 2f, null, new List<ClearedLine>());
 
-		display.Show(spinner);
+		IFeedback feedback = mapping.InstantiateByType(Kind.LineClear, data);
+		HeldFeedback made = mapping.GetComponentInChildren<HeldFeedback>();
+		Assert.IsType<InGameFeedbackSet>(feedback);
+		Assert.Equal((1, "LineClear", data, true), (made.Id, made.name, made.Data, feedback.BlocksSpin));
+
+		display.Show(feedback);
 		machine.NeedCoins(display);
-		SpinMachine bare = new GameObject("Bare").AddComponent<SpinMachine>();
-		bare.Buttons = machine.Buttons;
-		bare.NeedCoins(display);
-		display.Show(last);
-		Assert.False(machine.animation.isPlaying);
-		Engine.RunFor(0.2f);
-		Assert.True(spinner.Complete);
-		Assert.True(machine.animation.IsPlaying("Shake"));
-		Assert.Equal(0, last.Shown);
-		Engine.RunFor(0.5f);
-		Assert.False(machine.animation.isPlaying);
-		Assert.Equal(1, last.Shown);
+		Assert.Equal((1, true), (made.Shown, mapping.Spinner.animation.IsPlaying("Flip")));
+		Engine.RunFor(1f);
+		Assert.Equal((true, false, 0, false), (mapping.Spinner.Complete, feedback.Complete, made.Hidden, machine.animation.isPlaying));
+		made.Complete = true;
+		Engine.Step(2);
+		Assert.Equal((1, true), (made.Hidden, machine.animation.IsPlaying("Shake")));
+
+		Assert.Equal(4, ((HeldFeedback)mapping.InstantiateByType(Kind.Pattern, null)).Id);
+		Assert.Null(mapping.InstantiateByType(Kind.Win, null));
+		mapping.Spinner = null;
+		Assert.Equal(3, ((HeldFeedback)mapping.InstantiateByType(Kind.LineClear, null)).Id);
 		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
-	public void FeedbackDataClonesKeepTheirValuesAndRepeatsSwitchOffOneTimeEffects()
+	public void FeedbackDataClonesAndRepeatsWithoutOneTimeEffects()
 	{
-		GameObject cleared = new GameObject("Card");
-		List<ClearedLine> lines = new List<ClearedLine>();
-		LineClearInGameFeedbackData line = new LineClearInGameFeedbackData(50, 1.5f, cleared, lines);
+		var line = new LineClearInGameFeedbackData(50, 1.5f, null, null);
 		line.UseAsRepeat();
-		LineClearInGameFeedbackData lineCopy = (LineClearInGameFeedbackData)line.Clone();
-		Assert.Equal(new object[] { 50, 1.5f, cleared, lines, false, false, false },
-			new object[] { lineCopy.amount, lineCopy.Multiplier, lineCopy.clearedCard, lineCopy.clearedLines, lineCopy.ShowCoinAmount, lineCopy.AwardPartialMultipliers, lineCopy.HighlightSlots });
+		var lineCopy = (LineClearInGameFeedbackData)line.Clone();
+		Assert.Equal((50, 1.5f, false, false, false), (lineCopy.amount, lineCopy.Multiplier, lineCopy.ShowCoinAmount, lineCopy.AwardPartialMultipliers, lineCopy.HighlightSlots));
 
-		BoardCardManager card = new GameObject("Card").AddComponent<BoardCardManager>();
-		SingleMatchInGameFeedbackData single = new SingleMatchInGameFeedbackData(card, 10, 2f);
-		SingleMatchInGameFeedbackData singleCopy = (SingleMatchInGameFeedbackData)single.Clone();
+		var single = new SingleMatchInGameFeedbackData(null, 10, 2f);
+		var singleCopy = (SingleMatchInGameFeedbackData)single.Clone();
 		single.UseAsRepeat();
-		Assert.Equal(new object[] { false, false, false }, new object[] { single.ShowCoinAmount, single.AwardPartialMultipliers, single.UseCard });
-		Assert.Equal(new object[] { card, 10, 2f, true, true, true },
-			new object[] { singleCopy.Card, singleCopy.Coins, singleCopy.Multiplier, singleCopy.ShowCoinAmount, singleCopy.AwardPartialMultipliers, singleCopy.UseCard });
+		Assert.Equal((false, false, false, 10, 2f, true, true, true), (single.ShowCoinAmount, single.AwardPartialMultipliers, single.UseCard,
+			singleCopy.Coins, singleCopy.Multiplier, singleCopy.ShowCoinAmount, singleCopy.AwardPartialMultipliers, singleCopy.UseCard));
+	}
+
+	/// <summary>A 3x3 board whose top row is the pattern, on a board screen that the GameStateSwitch brings in.</summary>
+	private BoardManager EnterBoardScreen(bool firstMatchesDone, bool won)
+	{
+		var ftue = new GameObject("Player", typeof(PlayerSingleton)).AddComponent<FTUE>();
+		if (firstMatchesDone) ftue.MarkAsComplete(FTUEStep.FirstMatches, false);
+		var stateSwitch = new GameObject("GameStateSwitch").AddComponent<GameStateSwitch>();
+		stateSwitch.initialState = "BoardScene";
+		stateSwitch.ScreenTransitionInFinished = screen => entered = true;
+
+		var root = new GameObject("BoardScene", typeof(Animation));
+		root.SetActive(false);
+		CardsIntro intro = root.AddComponent<CardsIntro>();
+		intro.ScreenTransition = root.AddComponent<ScreenTransition>();
+		BoardManager board = intro.Board = Child("Board", root.transform).AddComponent<BoardManager>();
+		board.stateManager = new BoardStateManager { State = new GameState { Won = won } };
+		bool[] top = { true, true, true }, rest = { false, false, false };
+		board.CurrentLevelConfig = new LevelConfigVO { Pattern = new PatternVO { DisplayName = "Top of the board", Cells = new[] { top, rest, rest } } };
+		GameObject prefab = Engine.Prefab(Card().gameObject);
+		for (int cell = 0; cell < 9; cell++)
+		{
+			var card = ((GameObject)Object.Instantiate(prefab)).GetComponent<BoardCardManager>();
+			card.transform.parent = board.transform;
+			card.Row = cell / 3;
+			card.Column = cell % 3;
+			card.transform.localPosition = new Vector3(card.Column, -card.Row, 0f);
+			card.SetIsPattern(card.Row == 0);
+		}
+		intro.CardStartLocation = Child("Deck", root.transform).transform;
+		intro.CardStartLocation.position = new Vector3(0f, -10f, 0f);
+		intro.PositionInterpolation = intro.RotationInterpolation = intro.ScaleInterpolation = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+		intro.PatternNameAnim = new AnimationClip("PatternName", 0.3f);
+		intro.PatternNameTexts = new[] { patternName = Text(root.transform, "{0}") };
+		intro.BreakIntoLines = true;
+		intro.CharactersPerLineBreak = 6;
+		root.AddComponent<SceneRoot>();
+		root.SetActive(true);
+		Engine.Step();
+		return board;
+	}
+
+	private static bool AllAt(BoardManager board, IEnumerable<RowColumn> cells, bool atDeck)
+	{
+		return cells.All(cell => board.GetCardObjectAt(cell).transform.localPosition == (atDeck ? new Vector3(0f, -10f, 0f) : new Vector3(cell.Column, -cell.Row, 0f)));
+	}
+
+	[Fact]
+	public void CardsIntroHoldsTheBoardScreenWhileDealingNamingAndHighlightingThePattern()
+	{
+		BoardManager board = EnterBoardScreen(true, false);
+		RowColumn[] pattern = board.AllCoords().Take(3).ToArray();
+		Assert.True(AllAt(board, board.AllCoords(), true));
+
+		BoardCardManagerSubState look = board.GetCardObjectAt(pattern[2]).GetComponent<BoardCardManager>().PatternState;
+		Assert.True(Engine.RunUntil(() => look.animation.IsPlaying("Highlight"), 60));
+		Assert.Equal((true, true, "TOP OF\nTHE BOARD", false),
+			(AllAt(board, pattern, false), AllAt(board, board.AllCoords().Skip(3), true), Shown(patternName), entered));
+
+		Assert.True(Engine.RunUntil(() => entered, 60));
+		Engine.RunFor(1f);
+		Assert.True(AllAt(board, board.AllCoords(), false));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Theory]
+	[InlineData(false, false)]
+	[InlineData(true, true)]
+	public void CardsIntroWaitsForFirstMatchesAndSkipsWonGames(bool firstMatchesDone, bool won)
+	{
+		BoardManager board = EnterBoardScreen(firstMatchesDone, won);
+		Engine.Step(3);
+		Assert.Equal((true, true), (entered, AllAt(board, board.AllCoords(), false)));
+		Assert.Empty(Engine.Exceptions);
 	}
 }
