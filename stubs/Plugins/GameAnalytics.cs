@@ -1,6 +1,4 @@
-// Stands in for the GameAnalytics SDK, an analytics collector.
-using System;
-
+// Stands in for the GameAnalytics SDK, an analytics collector: it keeps and prints what it is given.
 using UnityEngine;
 
 public static class GA
@@ -24,18 +22,28 @@ public static class GA
 public class GA_Settings
 {
     public string Build { get; set; }
+    public string CustomUserID { get; private set; }
+    public string CustomArea { get; private set; }
 
     public void SetCustomUserID(string customUserId)
     {
-        throw new NotImplementedException();
+        CustomUserID = customUserId;
+        Debug.Log("GameAnalytics: custom user id " + customUserId);
     }
 
     public void SetCustomArea(string customArea)
     {
-        throw new NotImplementedException();
+        CustomArea = customArea;
+        Debug.Log("GameAnalytics: custom area " + customArea);
     }
 }
 
 public class GA_SystemTracker : MonoBehaviour
 {
+    private void Start()
+    {
+        GA_Settings settings = GA.SettingsGA;
+        Debug.Log("GameAnalytics: system tracked (build " + settings.Build + ", user " + settings.CustomUserID + ", area " + settings.CustomArea
+            + ", " + Application.platform + ", " + SystemInfo.deviceModel + ", " + SystemInfo.operatingSystem + ")");
+    }
 }

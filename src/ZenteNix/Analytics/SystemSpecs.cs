@@ -1,4 +1,6 @@
-using System;
+using UnityEngine;
+
+using System.Text.RegularExpressions;
 
 namespace ZenteNix.Analytics {
 
@@ -13,7 +15,15 @@ namespace ZenteNix.Analytics {
 		public static string AndroidId { get; private set; }
 
 		public static void Initialize() {
-			throw new NotImplementedException();
+			Platform = Application.platform.ToString();
+			Device = SystemInfo.deviceModel;
+
+			// The first version number in the OS text, e.g. "Android OS 4.4.2 / API-19" or "iPhone OS 7.1".
+			Match version = Regex.Match(SystemInfo.operatingSystem ?? string.Empty, @"(\d+)(?:\.(\d+))?");
+			OsMajor = version.Success ? version.Groups[1].Value : null;
+			OsMinor = version.Groups[2].Success ? version.Groups[2].Value : null;
+
+			AndroidId = ( Application.platform == RuntimePlatform.Android ) ? SystemInfo.deviceUniqueIdentifier : null;
 		}
 	}
 
