@@ -17,6 +17,8 @@ public static class Program
 
         Startup startup = StartScene.Build();
         string screen = StartScene.RunUntilFirstScreen(startup, 60 * 30);
+        // The first screen stays in for one analytics flush, so the start's events reach the server.
+        Engine.RunFor(StartScene.AnalyticsFlushIntervalSeconds);
         Engine.Quit();
 
         Console.WriteLine();

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using ZenteNix.Analytics;
 
@@ -11,6 +12,7 @@ public static class StartScene
     public const string SplashScene = "SplashScene";
     public const string CardSelectorScene = "CardSelectorScene";
     public const string BoardScene = "BoardScene";
+    public const float AnalyticsFlushIntervalSeconds = 10f;
 
     public static Startup Build()
     {
@@ -44,6 +46,11 @@ public static class StartScene
         startup.SceneLoader.Scenes = new[] { CardSelectorScene, BoardScene };
         startup.ConfigIgnores = new string[0];
         root.AddComponent<TestGameServicesPlatform>();
+        startup.OGAnalytics = root.AddComponent<AnalyticsInitializer>();
+        // A private [SerializeField], which Unity fills from the scene.
+        typeof(AnalyticsInitializer).GetField("_appConfiguration", BindingFlags.NonPublic | BindingFlags.Instance)
+            .SetValue(startup.OGAnalytics, new AppConfiguration { GameId = 1, FlushIntervalSeconds = AnalyticsFlushIntervalSeconds });
+        startup.GASystemTrackerPrefab = Engine.Prefab(new GameObject("GA_SystemTracker")).AddComponent<GA_SystemTracker>();
 
         GameObject switchObject = new GameObject("GameStateSwitch");
         switchObject.transform.parent = root.transform;
@@ -77,6 +84,7 @@ public static class StartScene
 
         GameObject splash = Inactive(SplashScene);
         splash.AddComponent<Animation>();
+        splash.AddComponent<DailyPlayerStatCounts>();
         splash.AddComponent<ScreenTransition>().TransitionInClip = new AnimationClip("SplashIn", 0.5f);
         SplashTransitioner transitioner = splash.AddComponent<SplashTransitioner>();
         transitioner.screenName = CardSelectorScene;

@@ -23,6 +23,26 @@ public abstract class EngineTest : IDisposable
 		Engine.Reset();
 		Engine.EchoLog = false;
 		Engine.PersistentDataPath = DataPath;
+		StopAnalytics();
+		if (Directory.Exists(EventArchives))
+		{
+			Directory.Delete(EventArchives, true);
+		}
+	}
+
+	/// <summary>As when the program ends: the next AnalyticsManager.Initialize starts it again.</summary>
+	protected static void StopAnalytics()
+	{
+		typeof(AnalyticsManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	/// <summary>
+	/// EventArchiver fixes its folder from persistentDataPath once, as Unity's never changes; here
+	/// it stays under the first test's folder.
+	/// </summary>
+	protected static string EventArchives
+	{
+		get { return (string)typeof(EventArchiver).GetField("ARCHIVE_DIRECTORY", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
 	}
 
 	/// <summary>
