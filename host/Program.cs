@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using ZenteNix.GameServices;
 
 /// <summary>
 /// The start: builds the first scene and steps frames until the first screen after the splash has
@@ -25,6 +26,8 @@ public static class Program
         Console.WriteLine(screen != null ? "Screen in: " + screen : "No screen came in after the splash.");
         DateTime installed = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(PlayerSingleton.Get<PlayerStatistics>().InstallDateUnix);
         Console.WriteLine("Player: " + PlayerSingleton.Get<CoinPurse>().Coins + " coins, installed " + installed.ToString("u"));
+        IGameServicesPlatform services = GameServices.Instance.Platform;
+        Console.WriteLine("Game services: " + services.GetType().Name + (services.Ready ? ", signed in" : ", not signed in"));
         Console.Write(Engine.PrintHierarchy());
         return screen != null ? 0 : 1;
     }
