@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using ZenteNix.Analytics;
 using ZenteNix.GameServices;
@@ -12,6 +13,7 @@ public static class StartScene
     public const string SplashScene = "SplashScene";
     public const string CardSelectorScene = "CardSelectorScene";
     public const string BoardScene = "BoardScene";
+    public const float AnalyticsFlushIntervalSeconds = 10f;
 
     public static Startup Build()
     {
@@ -57,6 +59,11 @@ public static class StartScene
         startup.SceneLoader = root.AddComponent<AdditiveSceneLoader>();
         startup.SceneLoader.Scenes = new[] { CardSelectorScene, BoardScene };
         startup.ConfigIgnores = new string[0];
+        startup.OGAnalytics = root.AddComponent<AnalyticsInitializer>();
+        // A private [SerializeField], which Unity fills from the scene.
+        typeof(AnalyticsInitializer).GetField("_appConfiguration", BindingFlags.NonPublic | BindingFlags.Instance)
+            .SetValue(startup.OGAnalytics, new AppConfiguration { GameId = 1, FlushIntervalSeconds = AnalyticsFlushIntervalSeconds });
+        startup.GASystemTrackerPrefab = Engine.Prefab(new GameObject("GA_SystemTracker")).AddComponent<GA_SystemTracker>();
         startup.Heyzap = root.AddComponent<HeyZapInitializer>();
         // The desktop build plays with the test platform; a device's build starts the device's.
         if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer)
@@ -114,6 +121,7 @@ public static class StartScene
 
         GameObject splash = Inactive(SplashScene);
         splash.AddComponent<Animation>();
+        splash.AddComponent<DailyPlayerStatCounts>();
         splash.AddComponent<ScreenTransition>().TransitionInClip = new AnimationClip("SplashIn", 0.5f);
         SplashTransitioner transitioner = splash.AddComponent<SplashTransitioner>();
         transitioner.screenName = CardSelectorScene;
