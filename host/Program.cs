@@ -4,7 +4,7 @@ using ZenteNix.GameServices;
 
 /// <summary>
 /// The start: builds the first scene and steps frames until the first screen after the splash has
-/// transitioned in, then quits (which saves) and prints what is active. The device and network are
+/// transitioned in, prints what is active and quits (which saves). The device and network are
 /// set from the environment (UNITY_PLATFORM, UNITY_DEVICE_MODEL, UNITY_INTERNET_REACHABILITY); the
 /// server's address is SSAPI_URL and the save folder UNITY_PERSISTENT_DATA_PATH.
 /// </summary>
@@ -20,7 +20,6 @@ public static class Program
         string screen = StartScene.RunUntilFirstScreen(startup, 60 * 30);
         // The first screen stays in for one analytics flush, so the start's events reach the server.
         Engine.RunFor(StartScene.AnalyticsFlushIntervalSeconds);
-        Engine.Quit();
 
         Console.WriteLine();
         Console.WriteLine(screen != null ? "Screen in: " + screen : "No screen came in after the splash.");
@@ -29,6 +28,7 @@ public static class Program
         IGameServicesPlatform services = GameServices.Instance.Platform;
         Console.WriteLine("Game services: " + services.GetType().Name + (services.Ready ? ", signed in" : ", not signed in"));
         Console.Write(Engine.PrintHierarchy());
+        Engine.Quit();
         return screen != null ? 0 : 1;
     }
 

@@ -54,15 +54,7 @@ namespace UnityEngine
 		/// <summary>Forgets every object, scene and resource and puts time and input back to their start; PlayerPrefs are read again from the file.</summary>
 		public static void Reset()
 		{
-			// Everything is unloaded as Unity unloads a scene, so OnDisable and OnDestroy undo what
-			// the objects hooked into static events.
-			foreach (GameObject gameObject in gameObjects.ToArray())
-			{
-				if (ReferenceEquals(gameObject.transform.parent, null))
-				{
-					DestroyNow(gameObject);
-				}
-			}
+			UnloadAll();
 			gameObjects.Clear();
 			components.Clear();
 			scenes.Clear();
@@ -219,7 +211,7 @@ namespace UnityEngine
 			pendingDestroys.Clear();
 		}
 
-		/// <summary>Sends OnApplicationQuit to every active behaviour and saves PlayerPrefs, as quitting does.</summary>
+		/// <summary>Sends OnApplicationQuit to every active behaviour, unloads every object and saves PlayerPrefs, as quitting does.</summary>
 		public static void Quit()
 		{
 			QuitRequested = true;
@@ -230,7 +222,20 @@ namespace UnityEngine
 					Callback(component, "OnApplicationQuit");
 				}
 			}
+			UnloadAll();
 			PlayerPrefs.Save();
+		}
+
+		/// <summary>Destroys every object as Unity does when it unloads, so OnDisable and OnDestroy undo what the objects hooked into static events.</summary>
+		private static void UnloadAll()
+		{
+			foreach (GameObject gameObject in gameObjects.ToArray())
+			{
+				if (ReferenceEquals(gameObject.transform.parent, null))
+				{
+					DestroyNow(gameObject);
+				}
+			}
 		}
 
 		/// <summary>The active hierarchy, one object a line, indented under its parent, with each TextMesh text.</summary>
