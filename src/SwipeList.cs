@@ -125,6 +125,7 @@ public class SwipeList
         float newTime = currentTime;
         // Two calls with the same time divide by zero, giving infinity or NaN.
         float newLastSwipeVelocity = delta / (newTime - lastApplyTime);
+        lastApplyTime = newTime;
         
         // The fastest speed in the current direction is kept; a reversal replaces it whatever its
         // size.

@@ -7,6 +7,7 @@ using System.Reflection;
 using AmplitudeNS.MiniJSON;
 using UnityEngine;
 using Xunit;
+using ZenteNix.Analytics;
 using ZenteNix.Unity.SSAPI;
 
 public class AnalyticsTests : EngineTest
@@ -89,6 +90,11 @@ public class AnalyticsTests : EngineTest
 	{
 		Engine.InternetReachability = NetworkReachability.NotReachable;
 		Start();
+		AnalyticsManager.Instance.Flush();
+		StorableEvent stored = AnalyticsManager.Instance.CreateStoredEvent("round|abandoned");
+		AnalyticsManager.Instance.SendEvent("shop|closed");
+		AnalyticsManager.Instance.Flush();
+		AnalyticsManager.Instance.SendStoredEvent(stored);
 		Engine.RunFor(Flush);
 		string[] archives = Archives();
 		Assert.NotEmpty(archives);
@@ -109,6 +115,7 @@ public class AnalyticsTests : EngineTest
 		var sent = Sent();
 		Assert.Equal(new[] { 2, 2 }, new[] { sent.Count, sent.Select(r => r["session_id"]).Distinct().Count() });
 		Assert.Equal(2, sent.SelectMany(Keys).Count(k => ((string)k).StartsWith("game_services|login_attempt|")));
+		Assert.Subset(new HashSet<object>(sent.SelectMany(Keys)), new HashSet<object> { "round|abandoned", "shop|closed" });
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -110,8 +110,10 @@ public class InputTests : EngineTest
 		Assert.Equal(0f, minors[0].CurrentOffset);
 		Assert.Equal(1, grid.CurrentMinorIndex);
 
-		// A fast flick left on minor list 1 moves it one item though it stays nearer the first; the major list is locked.
+		// A fast flick left on minor list 1, after holding still for a second, moves it one item though it stays
+		// nearer the first; the major list is locked.
 		Press(0f, 0f);
+		Engine.RunFor(1f);
 		Point(-0.3f, 0f);
 		Point(-0.3f, -2f);
 		Release();

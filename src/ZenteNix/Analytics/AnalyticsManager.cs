@@ -85,7 +85,7 @@ public class AnalyticsManager {
             Value = value,
             DataFields = dataFields,
             Timestamp = (int)EventQueue.UtcNowTS,
-            EventIndex = _session.NextEventIdx
+            EventIndex = _session.NextEventIdx++
         };
     }
     
