@@ -52,6 +52,11 @@ public class FriendListManager : MonoBehaviour
 	{
 		// Unsubscribes first so a later GetRequests call doesn't fire this handler twice.
 		socialNetwork.GetRequestCallback -= GotRequests;
+		// The last senders' requests may have been accepted since, so only the current ones stay.
+		foreach(FriendData f in requests)
+		{
+			f.RequestData = null;
+		}
 		requests.Clear();
 		
 		foreach(RequestData req in requestResult)
@@ -99,16 +104,8 @@ public class FriendListManager : MonoBehaviour
 			}
 		}
 		
-		// OrderBy is a stable sort, so after Reverse, friends with equal scores come out in the
-		// opposite of their insertion order.
-		sortedUIDs = rawFriendsList.OrderBy(kvp => kvp.Value.Score).Reverse().Select(data => data.Value.Uid).ToList();
-		
 		FriendData playerData = GetFriendDataForId(socialNetwork.GetLoggedInUser());
 		int totalLevels = PlayerSingleton.Instance.GetComponent<PlayerProgression>().GetTotalNumCompletedLevels();
-		
-		// The index is taken from the list sorted by the old score, so it is where the player
-		// stood before any score update below.
-		_playerIndex = playerData != null ? sortedUIDs.IndexOf(playerData.Uid) : _playerIndex;
 		
 		if(playerData != null && playerData.Score < totalLevels)
 		{
@@ -117,6 +114,11 @@ public class FriendListManager : MonoBehaviour
 			socialNetwork.SendScore(totalLevels);
 			playerData.Score = totalLevels;
 		}
+		
+		// OrderBy is a stable sort, so after Reverse, friends with equal scores come out in the
+		// opposite of their insertion order.
+		sortedUIDs = rawFriendsList.OrderBy(kvp => kvp.Value.Score).Reverse().Select(data => data.Value.Uid).ToList();
+		_playerIndex = playerData != null ? sortedUIDs.IndexOf(playerData.Uid) : _playerIndex;
 		
 		ReportInitializationComplete();
 	}

@@ -66,14 +66,17 @@ public class LeaderboardNotificationController : MonoBehaviour
 	void OnScreenTransitionIn()
 	{
 		if (SocialNetworkSingleton.Get<SocialNetworkingManager>().isLoggedIn() /* This logic is already captured by OnSocialNetworkStateChange, but let's do it again just in case. */ 
-		    /* If we've already shown the notification this session, don't show it again. */
-		    || shownThisSession
 		    /* Don't show the notification until they have more than MinimumLevel levels completed. Currently, the notification will be shown once they 
 		     * reach their MinimumLevel+1th level. */
 		    || PlayerSingleton.Get<PlayerProgression>().GetTotalNumCompletedLevels() < MinimumLevel)
 		{
 			PlayerSingleton.Get<SeenFlags>().ClearSeen(FIRST_SEEN_FLAG);
 			PlayerSingleton.Get<SeenFlags>().ClearSeen(LAST_SEEN_FLAG);
+			Button.NotificationActive = false;
+		}
+		/* If we've already shown the notification this session, don't show it again. */
+		else if (shownThisSession)
+		{
 			Button.NotificationActive = false;
 		}
 		else

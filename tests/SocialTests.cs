@@ -10,6 +10,7 @@ public class SocialTests : EngineTest
 	private readonly GameObject player;
 	private readonly SocialNetworkingManager social;
 	private readonly FriendListManager friends;
+	private GameObject screen;
 
 	public SocialTests()
 	{
@@ -138,14 +139,20 @@ public class SocialTests : EngineTest
 	}
 
 	/// <summary>A new session's first entry to the screen; whether the badge shows after it.</summary>
-	private static bool EnterScreen(CardSelectorTabButton tab)
+	private bool EnterScreen(CardSelectorTabButton tab)
 	{
-		GameObject screen = Inactive("CardSelectorScene");
+		screen = Inactive("CardSelectorScene");
 		LeaderboardNotificationController badge = screen.AddComponent<LeaderboardNotificationController>();
 		badge.Button = tab;
 		badge.SessionDays = new[] { 2 };
 		screen.SetActive(true);
 		Engine.Step();
+		return ReturnToScreen(tab);
+	}
+
+	/// <summary>An entry to the screen, from the board, in the session of the last EnterScreen.</summary>
+	private bool ReturnToScreen(CardSelectorTabButton tab)
+	{
 		screen.SendMessage("OnScreenTransitionIn", "BoardScene", SendMessageOptions.DontRequireReceiver);
 		return tab.NotificationActive;
 	}
@@ -185,13 +192,14 @@ public class SocialTests : EngineTest
 	[Fact]
 	public void PopulateSortsFriendsAndRaisesTheScoreAndASendStartsTheCooldown()
 	{
+		Levels(5);
 		LogIn();
 		Populate();
 		Engine.Step(2);
 
-		Assert.Equal(new[] { "1", "2", "6", "3", "100", "4", "5" }, friends.GetFriendRange(0, 10).Select(f => f.Uid));
-		Assert.Equal(4, friends.GetPlayerIndex());
-		Assert.Equal(3, FB.Users["100"].Score);
+		Assert.Equal(new[] { "1", "2", "6", "100", "3", "4", "5" }, friends.GetFriendRange(0, 10).Select(f => f.Uid));
+		Assert.Equal(3, friends.GetPlayerIndex());
+		Assert.Equal(5, FB.Users["100"].Score);
 		FriendData sender = friends.GetRequests().First();
 		Assert.Equal(new[] { "r1", "r2" }, sender.RequestData.reqIds);
 		Assert.NotNull(sender.Picture);
@@ -236,7 +244,7 @@ public class SocialTests : EngineTest
 		Assert.True(list.SpinnerPane.activeSelf);
 		Assert.True(Engine.RunUntil(() => !list.SpinnerPane.activeSelf, 10));
 		Engine.Step();
-		Assert.Equal("5 Pat/Player 5 *", shown()[2]);
+		Assert.Equal("4 Pat/Player 5 *", shown()[2]);
 		Assert.Equal(5, FB.Users["100"].Score);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -305,6 +313,10 @@ public class SocialTests : EngineTest
 		Assert.False(card.AcceptPortion.activeSelf);
 		Assert.True(card.RespondPortion.activeSelf);
 		Assert.True(animation.IsPlaying("AcceptEnd"));
+
+		// Accepted on the card, so the next populate offers none of them for collect.
+		Populate();
+		Assert.All(friends.GetFriendRange(0, 10), f => Assert.Null(f.RequestData));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -324,6 +336,7 @@ public class SocialTests : EngineTest
 		Assert.True(EnterScreen(tab));
 		Click(tab);
 		Assert.False(tab.NotificationActive);
+		Assert.False(ReturnToScreen(tab));
 		Assert.False(EnterScreen(tab));
 
 		player.GetComponent<PlayerStatistics>().DaysPlayed.AddRange(new[] { today.AddDays(-3), today.AddDays(-2), today.AddDays(-1), today });
