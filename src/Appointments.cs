@@ -52,7 +52,7 @@ public class Appointments : GameSerializableComponent
         /// Only the Hours, Minutes and Seconds parts are formatted, so days are dropped; for
         /// example, 1 day 2 hours shows as 02 hours.
         /// </summary>
-        public string GetFormattedTimeRemaining(string format = "{0:D2}:{1:D2}:{2:D3}", TimeSpan timeOffset = default(TimeSpan))
+        public string GetFormattedTimeRemaining(string format = "{0:D2}:{1:D2}:{2:D2}", TimeSpan timeOffset = default(TimeSpan))
         {
             TimeSpan offsetTime = TimeRemaining + timeOffset;
             return string.Format(format, offsetTime.Hours, offsetTime.Minutes, offsetTime.Seconds);
@@ -140,7 +140,7 @@ public class Appointments : GameSerializableComponent
         return TimeSpan.Zero;
     }
 
-    public string GetFormattedTimeRemaining(string key, string format = "{0:D2}:{1:D2}:{2:D3}")
+    public string GetFormattedTimeRemaining(string key, string format = "{0:D2}:{1:D2}:{2:D2}")
     {
         Appointment apt = GetAppointmentByKey(key);
         if (apt != null)

@@ -5,13 +5,13 @@ public class CardPathNode : MonoBehaviour
 	public CircularInterpolation FromPrevious;
 
 	/// <summary>
-	/// Only the clone's Clockwise is set false, never FromPrevious itself, so the reverse always
-	/// runs counter-clockwise.
+	/// Only the clone's Clockwise is flipped, never FromPrevious itself, so the reverse runs the
+	/// same arc the other way.
 	/// </summary>
 	public Interpolation GetToPreviousInterpolation()
 	{
 		CircularInterpolation reverseInterpolation = FromPrevious.Clone(null) as CircularInterpolation;
-		reverseInterpolation.Clockwise = false;
+		reverseInterpolation.Clockwise = !FromPrevious.Clockwise;
 		return reverseInterpolation;
 	}
 }

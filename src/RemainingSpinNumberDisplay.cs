@@ -59,8 +59,8 @@ public class RemainingSpinNumberDisplay : MonoBehaviour {
 
   public IEnumerator IncrementTo(int newNumber) {
     SetValue(CurrentNumber);
-    // Steps run from CurrentNumber+1 up to newNumber-1, and the final SetValue lands on newNumber.
-    for (int i = CurrentNumber + 1; i < newNumber; i++) {
+    // Steps run from CurrentNumber+1 up to newNumber, and the final SetValue settles on newNumber.
+    for (int i = CurrentNumber + 1; i <= newNumber; i++) {
       CurrentText.SetTextByParams(i - 1);
       NextText.SetTextByParams(i);
       CurrentNumber = i;

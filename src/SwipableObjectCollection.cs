@@ -48,7 +48,7 @@ public class SwipableObjectCollection : MonoBehaviour
             _origin = transform.position;
             // The origin is captured only on the first call; later calls only give the screen
             // focus back.
-            _swipeList.CurrentOffset = _origin.x;
+            _swipeList.CurrentOffset = 0.0f;
         }
 
         _screenHasFocus = true;
@@ -56,7 +56,7 @@ public class SwipableObjectCollection : MonoBehaviour
 
     protected void AddToSwipeList(Transform obj)
     {
-        _swipeList.Offsets.Add(obj.transform.position.x);
+        _swipeList.Offsets.Add(obj.transform.position.x - transform.position.x);
     }
 
     protected virtual void OnTouched(object sender, SwipeList.TouchedEventArgs e)
@@ -110,6 +110,7 @@ public class SwipableObjectCollection : MonoBehaviour
 
         // Snaps exactly to the end point, since the loop can stop before t reaches 1.
         transform.position = Vector3.Lerp(startPosition, endPosition, 1);
+        _swipeList.CurrentOffset = _origin.x - transform.position.x;
     }
 
     protected float GetXForIndex(int index)

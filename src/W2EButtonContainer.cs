@@ -67,9 +67,10 @@ public class W2EButtonContainer : SpinButtonContainer
         if(isAdAvailable)
         {
             Stats.Count(string.Empty, new string[] { "ads", "w2e", W2ELocation, "clicked", adNetwork });
-            // These handlers are subscribed on every successful click and removed only when an ad
-            // reports it was displayed. Removal also needs the sender to be the manager, so repeat
-            // clicks without a display stack up duplicate handlers.
+            // These handlers are removed when an ad reports it was displayed; a repeat click before
+            // then replaces them rather than adding a second pair.
+            IncentivizedAdManager.Instance.AdClicked -= OnClickedRewardVideo;
+            IncentivizedAdManager.Instance.AdDisplayed -= OnCompletedRewardVideo;
             IncentivizedAdManager.Instance.AdClicked += OnClickedRewardVideo;
             IncentivizedAdManager.Instance.AdDisplayed += OnCompletedRewardVideo;
             IncentivizedAdManager.Instance.ShowAd(W2ELocation);

@@ -142,30 +142,31 @@ public class InputTests : EngineTest
 	public void CollectionFollowsTheDragAndSnapsToTheReleasedIndex()
 	{
 		Carousel carousel = new GameObject("Carousel").AddComponent<Carousel>();
+		carousel.transform.position = new Vector3(5f, 0f, 0f);
 		carousel.DistanceBetweenCards = 2f;
 		carousel.SwitchEase = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 		Transform[] cards = { new GameObject("A").transform, new GameObject("B").transform, new GameObject("C").transform };
 		for (int i = 0; i < cards.Length; i++)
 		{
 			cards[i].parent = carousel.transform;
-			cards[i].position = new Vector3(i * 2f, 0f, 0f);
+			cards[i].position = new Vector3(5f + i * 2f, 0f, 0f);
 		}
-		carousel.Lay(cards);
 		SwipeGrid grid = Touchable<SwipeGrid>("Touch", 0f, 0f, 6f);
 		grid.MajorIsHorizontal = true;
 		grid.MajorSwipeVelocityThreshold = 100f;
 		Engine.Step();
+		carousel.Lay(cards);
 		grid.SetMajor(carousel.List);
 
 		Press(0f, 0f);
 		Point(-0.5f, 0f);
 		Point(-1f, 0f);
 		Point(-1.5f, 0f);
-		Assert.Equal(-1.5f, carousel.transform.position.x, 3);
+		Assert.Equal(3.5f, carousel.transform.position.x, 3);
 		Release();
 		Engine.RunFor(0.5f);
 
-		Assert.Equal(-2f, carousel.transform.position.x, 3);
+		Assert.Equal(3f, carousel.transform.position.x, 3);
 		Assert.Equal(1, carousel.List.CurrentIndex);
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -152,7 +152,7 @@ public class PlayerStateTests : EngineTest
 
 		player = Restart();
 		appointments = player.GetComponent<Appointments>();
-		Assert.Equal("03:59", appointments.GetFormattedTimeRemaining("daily", "{0:D2}:{1:D2}"));
+		Assert.Matches("^03:59:[0-5][0-9]$", appointments.GetFormattedTimeRemaining("daily"));
 		Assert.Equal("0:30", player.GetComponent<RuntimeConfiguration>().GetValue("Daily.Cooldown", null));
 
 		appointments.ClearAllAppointments();

@@ -258,11 +258,12 @@ public class SpinTests : EngineTest
 		Assert.Equal(new[] { "failed" }, outcomes);
 	}
 
-	/// <summary>An ad network whose ads are clicked and then cut short.</summary>
+	/// <summary>An ad network whose ads are clicked and then cut short, at once or, while Loading, on Finish.</summary>
 	private class SkippedAdProvider : IIncentivizedAdProvider
 	{
 		public event System.EventHandler AdClicked;
 		public event System.EventHandler AdDisplayed;
+		public bool Loading;
 
 		public bool IsAdAvailable(string location, out string adNetwork)
 		{
@@ -273,6 +274,14 @@ public class SpinTests : EngineTest
 		public void ShowAd(string location)
 		{
 			AdClicked(this, new IncentivizedAdManager.AdClickedEventArgs { Network = "skipper" });
+			if (!Loading)
+			{
+				Finish();
+			}
+		}
+
+		public void Finish()
+		{
 			AdDisplayed(this, new IncentivizedAdManager.AdDisplayedEventArgs { Success = false, Network = "skipper" });
 		}
 	}
@@ -281,7 +290,8 @@ public class SpinTests : EngineTest
 	public void AdManagerRaisesItsProvidersClicksAndDisplaysAsItsOwnAndAnUnwatchedAdFails()
 	{
 		IncentivizedAdManager manager = IncentivizedAdManager.Instance;
-		manager.IncentivizedAdProvider = new SkippedAdProvider();
+		SkippedAdProvider provider = new SkippedAdProvider();
+		manager.IncentivizedAdProvider = provider;
 		List<object> senders = new List<object>();
 		System.EventHandler record = (sender, e) => senders.Add(sender);
 		manager.AdClicked += record;
@@ -296,6 +306,13 @@ public class SpinTests : EngineTest
 		Assert.Equal(new[] { "failed", "failed" }, outcomes);
 		Assert.Equal(4, senders.Count);
 		Assert.All(senders, sender => Assert.Same(manager, sender));
+
+		// A second click while the ad loads gets one answer when it is shown.
+		provider.Loading = true;
+		Click(-2f);
+		Click(-2f);
+		provider.Finish();
+		Assert.Equal(new[] { "failed", "failed", "failed" }, outcomes);
 		Assert.Empty(Engine.Exceptions);
 	}
 
