@@ -147,9 +147,8 @@ public class FriendListManager : MonoBehaviour
 		
 		if(requestInteractionData.Count > 0)
 		{
-			// Dictionary key order isn't defined, so "top" here means the first entries
-			// enumerated, not the ones with the most interactions.
-			List<string> topIds = requestInteractionData.Keys.Take(range).ToList();
+			// The friends with the most interactions come first.
+			List<string> topIds = requestInteractionData.OrderByDescending(kvp => kvp.Value[COUNT_KEY]).Select(kvp => kvp.Key).Take(range).ToList();
 			buddies = GetFriendDataForRange(topIds);
 		}
 		

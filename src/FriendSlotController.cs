@@ -75,7 +75,7 @@ public class FriendSlotController : MonoBehaviour
 	private void SetPicture(FriendData newFriend)
 	{
 		// Make sure the friend hasn't been zoomed past us.
-		friend.pictureUpdated -= SetPicture;
+		newFriend.pictureUpdated -= SetPicture;
 
 		// The slot may have been reassigned before the picture arrived, so the texture is applied
 		// only if it still shows the same friend.

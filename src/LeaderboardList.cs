@@ -101,6 +101,7 @@ public class LeaderboardList : MonoBehaviour
 		}
 		
 		// Add listeners.
+		PlayerSingleton.Instance.GetComponent<PlayerProgression>().NumCompletedLevelsUpdated -= OnCompletedLevelsUpdated;
 		PlayerSingleton.Instance.GetComponent<PlayerProgression>().NumCompletedLevelsUpdated += OnCompletedLevelsUpdated;
 		
 		_initialized = true;
@@ -119,10 +120,10 @@ public class LeaderboardList : MonoBehaviour
 	private void AddCards(List<FriendData> friends)
 	{
 		int count = friends.Count;
+		_swipeList.Offsets.Clear();
 		_swipeList.Offsets.Add(0.0f);
 		// The bottom scroll limit. For example, 12 cards with 5 per page, spacing 2, initial
-		// offset 1 and gutter 0.5 gives -(7*2+1)+0.5 = -14.5. These offsets are appended on every
-		// refresh and never cleared, so indexes 0 and 1 always read the first pair.
+		// offset 1 and gutter 0.5 gives -(7*2+1)+0.5 = -14.5. Each refresh sets both offsets anew.
 		_swipeList.Offsets.Add(-1 * ((Mathf.Max(count - NumCardsPerPage, 0)) * DistanceBetweenSlots + InitialSlotOffset) + BottomGutter);
 		
 		for(int i = 0; i < count; ++i)

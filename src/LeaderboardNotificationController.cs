@@ -35,6 +35,11 @@ public class LeaderboardNotificationController : MonoBehaviour
 		{
 			Button.ButtonClicked -= OnButtonClicked;
 		}
+
+		if (SocialNetworkSingleton.Instance != null)
+		{
+			SocialNetworkSingleton.Get<SocialNetworkingManager>().SocialNetworkStateChange -= OnSocialNetworkStateChange;
+		}
 	}
 
 	void OnButtonClicked()

@@ -277,6 +277,34 @@ public class SocialTests : EngineTest
 	}
 
 	[Fact]
+	public void ARefreshedPageSpringsBackToItsOwnBottomAndASlotShowsItsLatestFriendsPicture()
+	{
+		// The player is last of seven, so the first page holds three rows; with 8 levels it holds four.
+		FB.Users["4"].Score = FB.Users["5"].Score = 5;
+		LogIn();
+		LeaderboardList list = Leaderboard();
+		Assert.True(Engine.RunUntil(() => list.Active, 10));
+		Levels(8);
+		list.InitializeCards();
+		Assert.True(Engine.RunUntil(() => !list.SpinnerPane.activeSelf, 10));
+		Engine.RunFor(0.5f);
+		Click(list.TouchBox, 3f);
+		Engine.RunFor(0.5f);
+		Assert.Equal(2f, list.FriendSlotContainer.transform.localPosition.y, 3);
+
+		// A slot given a second friend before the first one's picture has come shows the second's picture.
+		FriendSlotController row = list.GetComponentsInChildren<FriendSlotController>()[0];
+		FriendData first = new FriendData("8", "Al Ma", 0, string.Empty, 0), second = new FriendData("9", "Bea Ro", 0, string.Empty, 0);
+		row.InitializeFriendData(first);
+		row.InitializeFriendData(second);
+		first.SetPicUrl("http://graph.test/8.png", true);
+		second.SetPicUrl("http://graph.test/9.png", true);
+		Assert.True(Engine.RunUntil(() => second.Picture != null, 5));
+		Assert.Same(second.Picture, row.Picture.material.mainTexture);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void RequestCardGrantsTheCoinsOfAllRequestsOnceAndCelebrates()
 	{
 		LogIn();
