@@ -108,6 +108,9 @@ public class AnalyticsTests : EngineTest
 		Engine.RunFor(Flush);
 		Assert.True(archives.All(File.Exists) && Archives().Length > archives.Length);
 
+		// A copy of an archive cut short, as by a kill during the write, is dropped and the rest still go.
+		string whole = File.ReadAllText(archives[0]);
+		File.WriteAllText(archives[0] + "cut", whole.Substring(0, whole.Length - 3));
 		server = new SSAPIServer(server.Url, Path.Combine(DataPath, "config.json"), writeLog);
 		Start();
 		Assert.Equal(key, PlayerSingleton.Get<GenericDataStore>().GetData("archive_encryption_key"));

@@ -53,11 +53,8 @@ namespace ZenteNix.Analytics {
 				// expects exactly these two lines.
 				File.WriteAllText(path, initVector + "\n" + cryptographer.Encrypt(unencryptedData));
 			} catch ( Exception e ) {
-				// Only I/O and permission errors are logged; every other exception is swallowed
-				// too, so the events are simply not archived.
-				if ( e is IOException || e is UnauthorizedAccessException || e is System.Security.SecurityException ) {
-					Debug.LogException(e);
-				}
+				// Any failure is logged and the events are not archived.
+				Debug.LogException(e);
 			}
 		}
 
@@ -84,7 +81,7 @@ namespace ZenteNix.Analytics {
 		
 		private static string GetEventCollectionPath(EventCollection collection) {
 			// Returns null for an empty collection, and Path.Combine on a null path makes Write's
-			// FileInfo throw, so the write is skipped inside the catch.
+			// FileInfo throw, so the write is skipped and logged inside the catch.
 			if ( collection != null && collection.Events.Count > 0 ) {
 				IDictionary firstEvent = collection.Events[0] as IDictionary;
 	
@@ -122,22 +119,29 @@ namespace ZenteNix.Analytics {
 				}
 
 				string[] lines = encryptedData.Split('\n');
-				// A file that does not have exactly two lines is skipped but never deleted.
+				// A file that does not have exactly two lines, or cannot be read back, is deleted.
 				if ( lines.Length == 2 ) {
 					Cryptographer cryptographer = Cryptographer.CreateManaged(config.ClientConfiguration.ArchiveEncryptionKey, ARCHIVE_ENCRYPTION_BLOCK_SIZE);
-					cryptographer.Algorithm.IV = Convert.FromBase64String(lines[0]);
 
 					string decryptedData;
 					try {
+						cryptographer.Algorithm.IV = Convert.FromBase64String(lines[0]);
 						decryptedData = cryptographer.Decrypt(lines[1]);
-					} catch ( CryptographicException e ) {
-						Debug.LogWarning("Error reading archived events: " + e.Message);
-						File.Delete(archivePath);
-						return null;
+					} catch ( Exception e ) {
+						if ( e is CryptographicException || e is FormatException ) {
+							Debug.LogWarning("Error reading archived events: " + e.Message);
+							File.Delete(archivePath);
+							return null;
+						} else {
+							throw;
+						}
 					}
 
-					return DeserializeEventCollection(decryptedData);
+					EventCollection collection = DeserializeEventCollection(decryptedData);
+					if ( collection == null ) { File.Delete(archivePath); }
+					return collection;
 				}
+				File.Delete(archivePath);
 			}
 
 			return null;

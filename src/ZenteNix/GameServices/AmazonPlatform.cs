@@ -62,6 +62,7 @@ namespace ZenteNix.GameServices
 		
 		private void OnServiceReady() {
 			AGSClient.ServiceReadyEvent -= OnServiceReady;
+			AGSClient.ServiceNotReadyEvent -= OnServiceNotReady;
 			// The store wraps the Whispersync data map fetched here, so it exists only once the
 			// service is ready and stays null before that.
 			CloudDataStore = new AmazonCloudDataStore() { DataMap = AGSWhispersyncClient.GetGameData() };
@@ -102,9 +103,13 @@ namespace ZenteNix.GameServices
 		public void Dispose() {
 			if (!disposed) {
 				disposed = true;
-				// Only the new-data handler is removed here. The ready and sync handlers
-				// unsubscribe themselves when they fire.
+				// The ready and sync handlers are removed too, in case they have not fired yet.
 				AGSWhispersyncClient.OnNewCloudDataEvent -= OnNewCloudData;
+				AGSClient.ServiceReadyEvent -= OnServiceReady;
+				AGSClient.ServiceNotReadyEvent -= OnServiceNotReady;
+				AGSWhispersyncClient.OnFirstSynchronizeEvent -= OnInitialSynchronizeComplete;
+				AGSWhispersyncClient.OnAlreadySynchronizedEvent -= OnInitialSynchronizeComplete;
+				AGSWhispersyncClient.OnSyncFailedEvent -= OnInitialSynchronizeComplete;
 			}
 		}	
 		

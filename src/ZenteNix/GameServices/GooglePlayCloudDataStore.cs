@@ -228,9 +228,8 @@ namespace ZenteNix.GameServices
 		
 		// Utility: Populates the localDataStore with the given byte[] stream.
 		private void LoadLocalDataStore(byte[] data) {
-			// Data that is not a JSON object makes the store null, and later reads or writes then
-			// throw.
-			localDataStore = Json.Deserialize(new UTF8Encoding().GetString(data)) as Dictionary<string, object>;
+			// Data that is not a JSON object leaves the current store as it is.
+			localDataStore = Json.Deserialize(new UTF8Encoding().GetString(data)) as Dictionary<string, object> ?? localDataStore;
 		}
 		
 	}
