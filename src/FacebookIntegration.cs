@@ -93,13 +93,12 @@ public class FacebookIntegration : SocialNetworkIntegration
 
         foreach (FriendData friend in friends)
         {
-            FriendData asked = friend;
-            FB.API("/" + asked.Uid + "/picture?type=square&redirect=false", HttpMethod.GET, result =>
+            FB.API("/" + friend.Uid + "/picture?type=square&redirect=false", HttpMethod.GET, result =>
             {
                 if (!Response(result).error)
                 {
                     Dictionary<string, object> picture = (Dictionary<string, object>)((Dictionary<string, object>)Json.Deserialize(result.Text))["data"];
-                    withPictures.Add(new FriendData(asked.Uid, asked.Name, asked.Score, (string)picture["url"], 0));
+                    withPictures.Add(new FriendData(friend.Uid, friend.Name, friend.Score, (string)picture["url"], 0));
                 }
 
                 if (++answered == expected)

@@ -213,12 +213,11 @@ public class FriendListManager : MonoBehaviour
 				}
 			}
 
-			// True when the uid is not the logged-in user, despite the name.
-			bool isMyself = friendData.Uid != SocialNetworkSingleton.Instance.GetComponent<SocialNetworkingManager>().GetLoggedInUser();
+			bool isNotMyself = friendData.Uid != SocialNetworkSingleton.Instance.GetComponent<SocialNetworkingManager>().GetLoggedInUser();
 			
 			// Sending is allowed only when requests are enabled, this isn't the player, and the
 			// cooldown has passed.
-			canSend &= isMyself && canSend && UseRequests;
+			canSend &= isNotMyself && canSend && UseRequests;
 			friendData.CanSend = canSend;
 		}
 		
@@ -261,7 +260,7 @@ public class FriendListManager : MonoBehaviour
 	public void SendRequest(FriendData friend)
 	{
 		TimeSpan currentTimeStamp = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0);
-		long currentTicks = (long)(currentTimeStamp.TotalSeconds);
+		long currentSeconds = (long)(currentTimeStamp.TotalSeconds);
 		
 		if(!requestInteractionData.ContainsKey(friend.Uid))
 		{
@@ -269,7 +268,7 @@ public class FriendListManager : MonoBehaviour
 		}
 
 		// Storing the send time here is what GetFriendDataForId's cooldown check reads next time.
-		requestInteractionData[friend.Uid][TIMESTAMP_KEY] = currentTicks;
+		requestInteractionData[friend.Uid][TIMESTAMP_KEY] = currentSeconds;
 		recordSocialInteraction(friend.Uid);
 		friend.CanSend = false;
 		

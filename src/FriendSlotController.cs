@@ -85,7 +85,7 @@ public class FriendSlotController : MonoBehaviour
 		}
 	}
 	
-	private void updateSocialOptions(FriendData newOptions)
+	private void updateSocialOptions(FriendData updatedFriend)
 	{
 		SetRequestButtonState();
 	}

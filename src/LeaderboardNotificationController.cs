@@ -86,29 +86,29 @@ public class LeaderboardNotificationController : MonoBehaviour
 		}
 		else
 		{
-			long lastSeenLong = PlayerSingleton.Get<SeenFlags>().LastSeen(LAST_SEEN_FLAG);
+			long lastSeenTicks = PlayerSingleton.Get<SeenFlags>().LastSeen(LAST_SEEN_FLAG);
 			// LastSeen returns -1 for an unmarked flag, and then ticks 0 is used. A marked value
 			// is cut to its UTC date so it compares with UtcNow.Date.
-			DateTime lastSeenLast = (lastSeenLong == -1L) ? new DateTime(0) : new DateTime(lastSeenLong, DateTimeKind.Utc).Date;
+			DateTime lastSeenDate = (lastSeenTicks == -1L) ? new DateTime(0) : new DateTime(lastSeenTicks, DateTimeKind.Utc).Date;
 
-			long firstSeenLong = PlayerSingleton.Get<SeenFlags>().LastSeen(FIRST_SEEN_FLAG);
-            DateTime firstSeenLast = (firstSeenLong == -1L) ? new DateTime(0) : new DateTime(firstSeenLong, DateTimeKind.Utc).Date;
+			long firstSeenTicks = PlayerSingleton.Get<SeenFlags>().LastSeen(FIRST_SEEN_FLAG);
+            DateTime firstSeenDate = (firstSeenTicks == -1L) ? new DateTime(0) : new DateTime(firstSeenTicks, DateTimeKind.Utc).Date;
 
 			/* We'll show the notification if:
              * 1. This is the first time the screen has been shown. This is determined by checking if the first seen PlayerPref exists.
              * Or
              * 2. The current day is some number of days since the first time we've shown the notification. 
              *    Crucially, we will only show the notification once per day in this case. */
-			if (firstSeenLong == -1L || (lastSeenLast != DateTime.UtcNow.Date && SessionDays.Contains(GetSessionDaysSince(firstSeenLast))))
+			if (firstSeenTicks == -1L || (lastSeenDate != DateTime.UtcNow.Date && SessionDays.Contains(GetSessionDaysSince(firstSeenDate))))
 			{
 				// The first-seen date is written only once, so later day counts always start from
 				// the first showing.
-				if (firstSeenLong == -1L)
+				if (firstSeenTicks == -1L)
 				{
 					PlayerSingleton.Get<SeenFlags>().MarkSeen(FIRST_SEEN_FLAG, 1);
 				}
 
-				// Marking today here keeps the lastSeenLast check from showing the badge twice in
+				// Marking today here keeps the lastSeenDate check from showing the badge twice in
 				// one day.
 				PlayerSingleton.Get<SeenFlags>().MarkSeen(LAST_SEEN_FLAG, 1);
 				shownThisSession = true;

@@ -50,7 +50,7 @@ public class SocialNetworkConnectButton : MonoBehaviour
 		_socialNetwork.LogoutCallback -= OnStatusChange;
 		
 		// A null response counts as success.
-		if(response == null || response != null && !response.error)
+		if(response == null || !response.error)
 		{
 			setActiveState();
 		}
