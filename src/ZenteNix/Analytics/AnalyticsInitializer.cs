@@ -17,7 +17,7 @@ namespace ZenteNix.Analytics {
 			get {
 				// The key is created once per player and stored, so archives written in earlier
 				// runs can still be decrypted; changing it makes every older archive unreadable.
-				string encryptionKey = (PlayerSingleton.Get<GenericDataStore>()).GetData("archive_encryption_key") as string;
+				string encryptionKey = PlayerSingleton.Get<GenericDataStore>().GetData("archive_encryption_key") as string;
 				if ( String.IsNullOrEmpty(encryptionKey) ) {
 					RNGCryptoServiceProvider rngCsp = new RNGCryptoServiceProvider();
 					byte[] keyBytes = new byte[ARCHIVE_ENCRYPTION_KEY_SIZE_BYTES];
@@ -26,7 +26,7 @@ namespace ZenteNix.Analytics {
 					// 16 random bytes become a 24-character Base64 string, which Cryptographer
 					// turns back into a 128-bit AES key.
 					encryptionKey = Convert.ToBase64String(keyBytes);
-					(PlayerSingleton.Get<GenericDataStore>()).SetData("archive_encryption_key", encryptionKey);
+					PlayerSingleton.Get<GenericDataStore>().SetData("archive_encryption_key", encryptionKey);
 				}
 
 				return encryptionKey;

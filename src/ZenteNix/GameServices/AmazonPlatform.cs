@@ -54,7 +54,7 @@ namespace ZenteNix.GameServices
 		public void ReportAchievement(string achievementId, int numCompleted, int numRequired) {
 			// Amazon takes a percentage, e.g. 3 of 4 gives 75. A numRequired of 0 gives infinity
 			// or NaN through float division rather than throwing.
-			AGSAchievementsClient.UpdateAchievementProgress(achievementId, ((float)numCompleted / (float)numRequired) * 100);
+			AGSAchievementsClient.UpdateAchievementProgress(achievementId, ((float)numCompleted / numRequired) * 100);
 		}
 		
 		#endregion
@@ -93,7 +93,7 @@ namespace ZenteNix.GameServices
 		}
 		
 		private void OnNewCloudData() {
-			CloudDataChanged(this, System.EventArgs.Empty);
+			CloudDataChanged(this, EventArgs.Empty);
 		}
 		
 		

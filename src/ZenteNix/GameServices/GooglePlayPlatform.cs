@@ -81,7 +81,7 @@ namespace ZenteNix.GameServices
 		}
 		public void ReportAchievement(string achievementId, int numCompleted, int numRequired) {
 			// Google takes progress as a percentage in doubles, so 1 of 3 gives about 33.33.
-			Social.ReportProgress(achievementId, (double)numCompleted / (double)numRequired * 100.0, (bool _) => {});
+			Social.ReportProgress(achievementId, (double)numCompleted / numRequired * 100.0, (bool _) => {});
 		}
 		#endregion
 		

@@ -66,7 +66,7 @@ namespace ZenteNix.GameServices
 			GameCenterManager.showAchievements();
 		}
 		public void ReportAchievement(string achievementId, int numCompleted, int numRequired) {
-			GameCenterManager.submitAchievement(((float)numCompleted / (float)numRequired) * 100f, aliases.GetAlias(achievementId));
+			GameCenterManager.submitAchievement(((float)numCompleted / numRequired) * 100f, aliases.GetAlias(achievementId));
 		}
 		#endregion
 		
