@@ -105,7 +105,7 @@ public class CoinDooberBehaviour : DooberBehaviour
                 this.Collect(false);
             }
 
-            timeAlive += UnityEngine.Time.deltaTime;
+            timeAlive += Time.deltaTime;
         }
         else
         {

@@ -20,7 +20,7 @@ public class DooberLauncher : MonoBehaviour
             {
                 // A single arc angle, uniform in [-arcLength, arcLength] degrees, is shared by
                 // every prefab in the volley.
-                var arcOffset = Random.value * (2 * data.arcLength) + -data.arcLength;
+                var arcOffset = Random.value * (2 * data.arcLength) - data.arcLength;
                 foreach (var prefab in data.doobers)
                 {
                     Vector3 positionOffset = new Vector3(Random.Range(-1f, 1f) * data.positionVariance.x,

@@ -70,7 +70,7 @@ public class JackpotReelsPicker : DefaultReelsPicker {
         !PlayerSingleton.Get<SeenFlags>().HasSeen(JACKPOT_SEEN_KEY) &&
         PlayerSingleton.Get<RuntimeConfiguration>().GetIntValue(JACKPOT_MASTER_SWITCH_KEY, 0) == 1) {
       // The seen flag is marked before the results are returned, so the jackpot cannot repeat.
-      PlayerSingleton.Get<SeenFlags>().MarkSeen(JACKPOT_SEEN_KEY, 1, default(System.DateTime));
+      PlayerSingleton.Get<SeenFlags>().MarkSeen(JACKPOT_SEEN_KEY);
       Stats.Count(string.Empty, "ratings", "given_jackpot");
       CardRank[] jackpotResults = new CardRank[selectionParams.NumColumns];
 

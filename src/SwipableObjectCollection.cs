@@ -56,7 +56,7 @@ public class SwipableObjectCollection : MonoBehaviour
 
     protected void AddToSwipeList(Transform obj)
     {
-        _swipeList.Offsets.Add(obj.transform.position.x - transform.position.x);
+        _swipeList.Offsets.Add(obj.position.x - transform.position.x);
     }
 
     protected virtual void OnTouched(object sender, SwipeList.TouchedEventArgs e)

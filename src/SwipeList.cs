@@ -122,16 +122,15 @@ public class SwipeList
             return;
         }
         
-        float newTime = currentTime;
         // Two calls with the same time divide by zero, giving infinity or NaN.
-        float newLastSwipeVelocity = delta / (newTime - lastApplyTime);
-        lastApplyTime = newTime;
+        float newLastSwipeVelocity = delta / (currentTime - lastApplyTime);
+        lastApplyTime = currentTime;
         
         // The fastest speed in the current direction is kept; a reversal replaces it whatever its
         // size.
         if(Math.Abs(newLastSwipeVelocity) >= SwipeVelocity)
         {
-            swipeStateActivatedTime = newTime;
+            swipeStateActivatedTime = currentTime;
             
             if(Math.Abs(newLastSwipeVelocity) > Math.Abs(lastSwipeVelocity) ||
                Math.Sign(newLastSwipeVelocity) != Math.Sign(lastSwipeVelocity))
