@@ -21,11 +21,11 @@ public static class StartScene
         Engine.RegisterScene(CardSelectorScene, () => Screen(CardSelectorScene, null, null));
         Engine.RegisterScene(BoardScene, () => Screen(BoardScene, new AnimationClip("BoardIn", 0.5f), new AnimationClip("BoardOut", 0.3f), BoardDoobers));
         Engine.DefineLayer("FlyingDoober", 8);
-        foreach (string aliases in new[] { "GameServices/GooglePlayAliases", "GameServices/ITunesAliases" })
+        foreach (string resourceName in new[] { "GameServices/GooglePlayAliases", "GameServices/ITunesAliases" })
         {
             GameServicesAliasStore aliasStore = ScriptableObject.CreateInstance<GameServicesAliasStore>();
             aliasStore.Entries = new GameServicesAliasStore.Entry[0];
-            Engine.RegisterResource(aliases, aliasStore);
+            Engine.RegisterResource(resourceName, aliasStore);
         }
 
         GameObject camera = new GameObject("Main Camera", typeof(Camera));

@@ -9,7 +9,7 @@ public class AdditiveSceneLoader : MonoBehaviour
 {
     public string[] Scenes;
 
-    public Action AllSceneseLoaded { get; set; }
+    public Action AllScenesLoaded { get; set; }
 
     public void LoadScenes()
     {
@@ -26,9 +26,9 @@ public class AdditiveSceneLoader : MonoBehaviour
         // Additive loads finish at the end of the frame they were asked for.
         yield return null;
 
-        if (AllSceneseLoaded != null)
+        if (AllScenesLoaded != null)
         {
-            AllSceneseLoaded();
+            AllScenesLoaded();
         }
     }
 }

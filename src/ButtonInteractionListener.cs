@@ -21,8 +21,8 @@ public class ButtonInteractionListener : MonoBehaviour {
     void Start() {
         // A button that starts at zero scale is treated as hidden: scale is set to one so the
         // stored and shrunk scales are usable, then zero is put back below.
-        bool isInitialized = transform.localScale.x == 0f && transform.localScale.y == 0f;
-        if (isInitialized) {
+        bool startsHidden = transform.localScale.x == 0f && transform.localScale.y == 0f;
+        if (startsHidden) {
             transform.localScale = Vector3.one;
         }
         origScale = transform.localScale;
@@ -44,7 +44,7 @@ public class ButtonInteractionListener : MonoBehaviour {
             growColliderScale = origColliderScale / shrinkFactor;
         }
 
-        if (isInitialized) {
+        if (startsHidden) {
             transform.localScale = Vector3.zero;
         }
         initialized = true;
@@ -74,9 +74,9 @@ public class ButtonInteractionListener : MonoBehaviour {
 
     void setInterpolatorScale(Vector3 startScale, Vector3 endScale) {
         // Requires a TransformInterpolator on the same object; without one this throws.
-        TransformInterpolator animation = GetComponent<TransformInterpolator>();
-        animation.startScale = startScale;
-        animation.endScale = endScale;
+        TransformInterpolator interpolator = GetComponent<TransformInterpolator>();
+        interpolator.startScale = startScale;
+        interpolator.endScale = endScale;
     }
 
     void SetColliderScale(Vector2 newSize) {

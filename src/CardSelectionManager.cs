@@ -21,11 +21,10 @@ public class CardSelectionManager : MonoBehaviour
 		}
 	}
 	
-	public List<int> pickCards(int numCards)
+	public List<int> pickCards(int handSize)
 	{
-		// The numCards parameter is the hand size and must not exceed the array length, or
-		// indexing throws.
-		return RandomizeArray(cards, numCards);
+		// The hand size must not exceed the array length, or indexing throws.
+		return RandomizeArray(cards, handSize);
 	}
 	
 	// Knuth shuffle taken from stack overflow

@@ -58,7 +58,7 @@ public class CardsIntro : MonoBehaviour, ITransitionBlocker
 	{
 		if ( ScreenTransition != null )
 		{
-			ScreenTransition.RegisterTransitionBlocker( this, global::ScreenTransition.BlockerPhase.Post | global::ScreenTransition.BlockerPhase.In, "Any" );
+			ScreenTransition.RegisterTransitionBlocker( this, ScreenTransition.BlockerPhase.Post | ScreenTransition.BlockerPhase.In, "Any" );
 		}
 	}
 	
@@ -66,7 +66,7 @@ public class CardsIntro : MonoBehaviour, ITransitionBlocker
 	{
 		if ( ScreenTransition != null )
 		{
-			ScreenTransition.UnregisterTransitionBlocker( this, global::ScreenTransition.BlockerPhase.Post | global::ScreenTransition.BlockerPhase.In, "Any" );
+			ScreenTransition.UnregisterTransitionBlocker( this, ScreenTransition.BlockerPhase.Post | ScreenTransition.BlockerPhase.In, "Any" );
 		}
 	}
 	
@@ -84,7 +84,7 @@ public class CardsIntro : MonoBehaviour, ITransitionBlocker
 		{
 			// Each card's layout is saved before it is moved to the deal start, so DealSingleCard
 			// knows where to return it.
-			var transform = new TransformSet( CardStartLocation, false );
+			var dealStart = new TransformSet( CardStartLocation, false );
 			
 			foreach ( var cardCoords in Board.AllCoords() )
 			{
@@ -94,7 +94,7 @@ public class CardsIntro : MonoBehaviour, ITransitionBlocker
 				
 				currentCardsBatch.Add( new CardEntry() { CardObject = cardObject, OriginalLocation = new TransformSet( cardObject.transform, true ) } );
 				
-				transform.ApplyTo( cardObject.transform, false );
+				dealStart.ApplyTo( cardObject.transform, false );
 			}
 		}
 	}

@@ -38,7 +38,7 @@ public class CoinPurse : GameSerializableComponent
     public void ModifyViewCoins(int delta)
     {
         DisplayCoins += delta;
-        DispatchViewcoinsUpdated();
+        DispatchViewCoinsUpdated();
     }
 
     public override Dictionary<string, object> Serialize()
@@ -137,7 +137,7 @@ public class CoinPurse : GameSerializableComponent
         if (DisplayCoins != Coins)
         {
             DisplayCoins = Coins;
-            DispatchViewcoinsUpdated();
+            DispatchViewCoinsUpdated();
         }
     }
 
@@ -149,7 +149,7 @@ public class CoinPurse : GameSerializableComponent
         lastModelCoins = Coins;
     }
 
-    private void DispatchViewcoinsUpdated()
+    private void DispatchViewCoinsUpdated()
     {
         ViewCoinsUpdated(DisplayCoins, lastViewCoins);
         lastViewCoins = DisplayCoins;

@@ -22,22 +22,21 @@ public class DailyPlayerStatCounts : MonoBehaviour
     {
         // After the initial screen transition, check if UTC has changed. If so, count the stats
         var seen = PlayerSingleton.Get<SeenFlags>();
-        bool dailyBonusNotSeen = false;
+        bool dailyLoginNotSeen = false;
         if (seen.HasSeen(DAILY_LOGIN_SEEN_FLAG))
         {
             // The last-seen value is treated as UTC ticks, and only the calendar date is compared.
             var utcDate = new DateTime(seen.LastSeen(DAILY_LOGIN_SEEN_FLAG), DateTimeKind.Utc).Date;
-            bool notTodayUtc = utcDate < DateTime.UtcNow.Date;
-            dailyBonusNotSeen = notTodayUtc;
+            dailyLoginNotSeen = utcDate < DateTime.UtcNow.Date;
         }
         else
         {
-            dailyBonusNotSeen = true;
+            dailyLoginNotSeen = true;
         }
 
         // Stats are counted before the flag is marked, so any exception in counting leaves the
         // flag unset and counting is retried on the next transition.
-        if (dailyBonusNotSeen)
+        if (dailyLoginNotSeen)
         {
             PerformDailyStatCounts();
             seen.MarkSeen(DAILY_LOGIN_SEEN_FLAG);
@@ -64,9 +63,9 @@ public class DailyPlayerStatCounts : MonoBehaviour
         int coins = PlayerSingleton.Get<CoinPurse>().Coins;
 
         // Divide by the step size; buckets start at 1
-        int coinBucket1 = (coins / DailyCoinStepSize) + 1;
+        int coinBucket = (coins / DailyCoinStepSize) + 1;
 
         // Count the taxonomy (pad with zeroes to 4 digits)
-        Stats.Count(CommonTaxonomy.PURCHASE_AREA, 1f, "economy", "coin_buckets", coinBucket1.ToString("d4"));
+        Stats.Count(CommonTaxonomy.PURCHASE_AREA, 1f, "economy", "coin_buckets", coinBucket.ToString("d4"));
     }
 }

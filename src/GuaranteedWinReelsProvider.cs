@@ -36,10 +36,10 @@ public class GuaranteedWinReelsProvider {
     }
     // Pattern cards are planned first, so the non-pattern pass has to fit into whatever spin slots
     // are still empty.
-    int usedPatternSpins = SolveCards(selectionParams, solution, IsUnusedPatternCard, TargetPatternSpin, rng);
-    int usedFullCardSpins = SolveCards(selectionParams, solution, IsUnusedNonPatternCard, TargetFullCardSpin, rng);
+    int currentSpinPatternColumns = SolveCards(selectionParams, solution, IsUnusedPatternCard, TargetPatternSpin, rng);
+    int currentSpinFullCardColumns = SolveCards(selectionParams, solution, IsUnusedNonPatternCard, TargetFullCardSpin, rng);
 
-    if (usedPatternSpins == -1 || usedFullCardSpins == -1) {
+    if (currentSpinPatternColumns == -1 || currentSpinFullCardColumns == -1) {
       return;
     }
 
@@ -65,10 +65,10 @@ public class GuaranteedWinReelsProvider {
     if (selectionParams.SpinsUsed < TargetPatternSpin) {
       // Example: with 6 unused pattern cards and 2 planned for this spin, at most 3 superwilds are
       // allowed, so the pattern cannot complete before TargetPatternSpin.
-      maxSuperWilds = Mathf.Max(numUnusedPatternCards - usedPatternSpins - 1, 0);
+      maxSuperWilds = Mathf.Max(numUnusedPatternCards - currentSpinPatternColumns - 1, 0);
     }
     else {
-      maxSuperWilds = Mathf.Max(numUnusedCards - usedFullCardSpins - 1, 0);
+      maxSuperWilds = Mathf.Max(numUnusedCards - currentSpinFullCardColumns - 1, 0);
     }
 
     int[] superWildColumns = RandomUtil.RandomizeArray(Enumerable.Range(0, 5)
@@ -84,7 +84,7 @@ public class GuaranteedWinReelsProvider {
 
   // Solve column-wise and return in final spin how many columns can make a win
   private int SolveCards(ReelSelectionParams selectionParams, CardState[][] solution, Func<ReelSelectionParams, int, int, bool> cardSelector, int targetSpin, System.Random rng) {
-    int usedSpins = 0;
+    int currentSpinColumns = 0;
     int[] columns = RandomUtil.RandomizeArray(Enumerable.Range(0, 5)
       .Where(column => Enumerable.Range(0, 5).Any(row => cardSelector(selectionParams, row, column)))
       .ToArray(), rng);
@@ -115,11 +115,11 @@ public class GuaranteedWinReelsProvider {
 
       // This counts cards scheduled for the current spin, not wins.
       if (solutionColumn[selectionParams.SpinsUsed] != null) {
-        usedSpins++;
+        currentSpinColumns++;
       }
     }
 
-    return usedSpins;
+    return currentSpinColumns;
   }
 
   // Picks a random empty spin (rng) that doesn't interfere with the final spin result

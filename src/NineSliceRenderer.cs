@@ -53,11 +53,11 @@ public class NineSliceRenderer : MonoBehaviour {
   /// fixed in world units.
   /// </summary>
   public void ApplySize() {
-    Vector3 textureSize = NineSliceSprite.Sprite.bounds.size;
-    float leftWidth = textureSize.x * NineSliceSprite.BottomLeftUV.x;
-    float rightWidth = textureSize.x * (1f - NineSliceSprite.TopRightUV.x);
-    float bottomHeight = textureSize.y * NineSliceSprite.BottomLeftUV.y;
-    float topHeight = textureSize.y * (1f - NineSliceSprite.TopRightUV.y);
+    Vector3 spriteSize = NineSliceSprite.Sprite.bounds.size;
+    float leftWidth = spriteSize.x * NineSliceSprite.BottomLeftUV.x;
+    float rightWidth = spriteSize.x * (1f - NineSliceSprite.TopRightUV.x);
+    float bottomHeight = spriteSize.y * NineSliceSprite.BottomLeftUV.y;
+    float topHeight = spriteSize.y * (1f - NineSliceSprite.TopRightUV.y);
     // Size is clamped so the opposite borders never overlap. Example: borders of 0.2 and 0.3 give
     // a width of at least 0.5.
     float width = Mathf.Max(leftWidth + rightWidth, Size.x);

@@ -48,9 +48,9 @@ public class RuntimeConfiguration : GameSerializableComponent
     public override Dictionary<string, object> Serialize()
     {
         Dictionary<string, object> serialized = new Dictionary<string, object>();
-        foreach (KeyValuePair<string, string> value in values)
+        foreach (KeyValuePair<string, string> entry in values)
         {
-            serialized[value.Key] = value.Value;
+            serialized[entry.Key] = entry.Value;
         }
 
         return serialized;
@@ -59,9 +59,9 @@ public class RuntimeConfiguration : GameSerializableComponent
     public override void Deserialize(Dictionary<string, object> serialized)
     {
         values.Clear();
-        foreach (KeyValuePair<string, object> value in serialized)
+        foreach (KeyValuePair<string, object> entry in serialized)
         {
-            values[value.Key] = value.Value as string;
+            values[entry.Key] = entry.Value as string;
         }
     }
 

@@ -50,12 +50,12 @@ public class SeenFlags : GameSerializableComponent
     public override Dictionary<string, object> Serialize()
     {
         Dictionary<string, object> serialized = new Dictionary<string, object>();
-        foreach (KeyValuePair<string, int> count in counts)
+        foreach (KeyValuePair<string, int> entry in counts)
         {
             Dictionary<string, object> flag = new Dictionary<string, object>();
-            flag["count"] = count.Value;
-            flag["last"] = lastSeen[count.Key];
-            serialized[count.Key] = flag;
+            flag["count"] = entry.Value;
+            flag["last"] = lastSeen[entry.Key];
+            serialized[entry.Key] = flag;
         }
 
         return serialized;

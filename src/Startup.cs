@@ -88,7 +88,7 @@ public class Startup : MonoBehaviour
             GameServices.Instance.Initialized += OnGameServicesInitialized;
             GameServices.Instance.Initialize();
 
-            this.SceneLoader.AllSceneseLoaded += OnAllScenesLoaded;
+            this.SceneLoader.AllScenesLoaded += OnAllScenesLoaded;
 			this.SceneLoader.LoadScenes();
 		}
 	}
